@@ -2,11 +2,8 @@ using System;
 using System.Linq;
 using System.Text;
 using Vision.Config;
-using Vision.Playback;
 using Vision.Reporter;
 using UnityEngine;
-using System.Security.Cryptography;
-using Vision.IO;
 #if UNITY_EDITOR && SnapshotTool
 using Vision.Animate;
 

@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 namespace Vision.Module
 {
@@ -13,6 +14,7 @@ namespace Vision.Module
         /// </summary>
         int Location { get; set; }
         string PropertyType { get; }
+        void Create(RectTransform parent);
     }
 
     public interface IProperty<T> : IProperty

@@ -1,4 +1,3 @@
-using System.CodeDom.Compiler;
 using UnityEngine.Events;
 using Vision.Manager.Compile;
 

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.Video;
-using Vision.Utility;
 
 /// <summary>
 /// 不推荐被使用 请使用文件 或 json 替代

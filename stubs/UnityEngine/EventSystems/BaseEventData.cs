@@ -1,0 +1,7 @@
+// Stands in for the Unity engine: UnityEngine.EventSystems.BaseEventData.
+namespace UnityEngine.EventSystems
+{
+    public class BaseEventData
+    {
+    }
+}

@@ -1,0 +1,7 @@
+// Stands in for the Unity engine: UnityEngine.EventSystems.IEventSystemHandler.
+namespace UnityEngine.EventSystems
+{
+    public interface IEventSystemHandler
+    {
+    }
+}

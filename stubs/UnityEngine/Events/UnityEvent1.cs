@@ -1,0 +1,25 @@
+// Stands in for the Unity engine: UnityEvent<T0>, abstract as before Unity 2020.2 (the scripts
+// derive their own event classes from it).
+namespace UnityEngine.Events
+{
+    public abstract class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call)
+        {
+            Add(call);
+        }
+
+        public void RemoveListener(UnityAction<T0> call)
+        {
+            Remove(call);
+        }
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (UnityAction<T0> listener in Listeners())
+            {
+                listener(arg0);
+            }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+// Stands in for the Unity engine: RenderTextureFormat.
+namespace UnityEngine
+{
+    public enum RenderTextureFormat
+    {
+        ARGB32 = 0
+    }
+}

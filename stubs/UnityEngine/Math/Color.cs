@@ -1,0 +1,26 @@
+// Stands in for the Unity engine: Color, an RGBA colour of floats in 0..1.
+namespace UnityEngine
+{
+    public struct Color
+    {
+        public float r;
+        public float g;
+        public float b;
+        public float a;
+
+        public Color(float r, float g, float b, float a)
+        {
+            this.r = r;
+            this.g = g;
+            this.b = b;
+            this.a = a;
+        }
+
+        // Opaque.
+        public Color(float r, float g, float b) : this(r, g, b, 1f)
+        {
+        }
+
+        public static Color black => new Color(0f, 0f, 0f, 1f);
+    }
+}

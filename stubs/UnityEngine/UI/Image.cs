@@ -1,0 +1,7 @@
+// Stands in for the Unity engine: UnityEngine.UI.Image (its members are Graphic's).
+namespace UnityEngine.UI
+{
+    public class Image : MaskableGraphic
+    {
+    }
+}
