@@ -4,9 +4,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using Vision.Module;
-using Vision.Svg;
-using Vision.Utility;
-using Vision.Utility.CustomService;
 
 
 /// <summary>

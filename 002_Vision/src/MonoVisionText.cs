@@ -8,8 +8,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Vision.Module;
 using Vision.Unity;
-using Vision.Utility;
-using Vision.Utility.CustomService;
 
 /// <summary>
 /// Snapshot of a text item's layout and content that undo records as a single value.

@@ -7,7 +7,6 @@ using HinxCor.Unity;
 
 using Vision.Manager;
 using Vision.Module;
-using HinxCor.Drawing.SVG;
 
 public class PlayerBuilder : IVisionBuilder
 {

@@ -51,9 +51,8 @@ public class StringFSVReader : IFsvReader
     IEnumerator DeCompressStringFiles()
     {
         OnLog("提取图像信息中...");
-        // Reads the project through the editor accessor after GetJson has assigned
-        // ProjectManagerUtility.Current.
-        VisionProject CurrentProject = VisionEditor.Project;
+        // Reads the project that GetJson has just assigned to ProjectManagerUtility.Current.
+        VisionProject CurrentProject = ProjectManagerUtility.Current;
 
         StringFile sf;
         List<string> allNames;

@@ -2,7 +2,6 @@ using System.Security.AccessControl;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using HinxCor.Support;
 using TMPro;
 
 

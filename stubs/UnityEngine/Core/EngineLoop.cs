@@ -72,7 +72,7 @@ namespace UnityEngine
         }
 
         // Destroys every object (OnDestroy runs) and clears scenes, time, input, quit state,
-        // loaded bundles and resources, and the static events of Application and SceneManager.
+        // loaded bundles, and the static events of Application and SceneManager.
         public static void Reset()
         {
             Debug.s_MainThread = Thread.CurrentThread;
@@ -83,10 +83,6 @@ namespace UnityEngine
                     DestroyNow(go);
                 }
             }
-            foreach (Object asset in Resources.s_Loaded.Values)
-            {
-                DestroyNow(asset is Component ? ((Component)asset).gameObject : asset);
-            }
             foreach (AssetBundle bundle in AssetBundle.s_Loaded.ToArray())
             {
                 bundle.Unload(true);
@@ -96,7 +92,6 @@ namespace UnityEngine
             s_Behaviours.Clear();
             s_Coroutines.Clear();
             s_PendingDestroy.Clear();
-            Resources.s_Loaded.Clear();
             Time.s_Time = Time.s_FixedTime = 0;
             Time.s_DeltaTime = 0f;
             Time.s_FrameCount = 0;

@@ -36,6 +36,12 @@ namespace UnityEngine
             set { m_LocalScale = value; }
         }
 
+        public Quaternion localRotation
+        {
+            get { return m_LocalRotation; }
+            set { m_LocalRotation = value; }
+        }
+
         // Read back from the rotation, each angle in [0, 360).
         public Vector3 localEulerAngles
         {

@@ -22,5 +22,8 @@ namespace UnityEngine
         }
 
         public static Color black => new Color(0f, 0f, 0f, 1f);
+        public static Color white => new Color(1f, 1f, 1f, 1f);
+        public static Color red => new Color(1f, 0f, 0f, 1f);
+        public static Color blue => new Color(0f, 0f, 1f, 1f);
     }
 }

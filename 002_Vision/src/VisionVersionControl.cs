@@ -1,0 +1,9 @@
+namespace Vision.Module
+{
+    /// <summary>
+    /// 项目的版本信息
+    /// </summary>
+    public class VisionVersionControl
+    {
+    }
+}

@@ -1,0 +1,100 @@
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using Vision.Editor;
+using Vision.Manager;
+using Vision.Module;
+using Vision.Unity;
+using Xunit;
+
+/// <summary>
+/// Scene items and restoring a project (job E7), in a scene that holds what the editor scene
+/// would: the tagged 2-D and 3-D roots.
+/// </summary>
+public class RestoreProjectTests
+{
+    public RestoreProjectTests()
+    {
+        EngineLoop.Reset();
+        if (!FontManager.InitFinished)
+            FontManager.Initialize();
+        new GameObject("2d root") { tag = "2d" };
+        new GameObject("3d root") { tag = "3d" };
+    }
+
+    static VisionShape Shape(float width, float height)
+    {
+        return new VisionShape(new SVGModule { Type = "SvgShape_Star", Width = width, Height = height, Style = new StrokeStyle { color = Color.red } });
+    }
+
+    static void Near(Vector2 expected, Vector2 actual)
+    {
+        Assert.True(expected == actual, actual.x + ", " + actual.y);
+    }
+
+    [Fact]
+    public void ShapeSizeIsAThousandthOfItsDataAndItsCloneGetsANewUid()
+    {
+        var svg = Object.Instantiate(VisionResourceUtility.Prefab_Shape);
+        svg.SetShape(Shape(500, 200));
+        Assert.Equal(new Vector2(0.5f, 0.2f), svg.Rect.sizeDelta);
+        Assert.Equal(500, svg.RawImage.texture.width);
+
+        svg.Rect.sizeDelta = new Vector2(0.3f, 0.1f);
+        svg.Flush();
+        Assert.Equal(new Vector3(300, 100, 0), svg.Shape.Size);
+
+        var copy = (MonoVisionSVG)svg.Clone();
+        Assert.NotEqual(svg.GetUid(), copy.GetUid());
+        copy.Shape.Size = new Vector3(1, 1, 0);
+        Assert.Equal(new Vector3(300, 100, 0), svg.Shape.Size);
+    }
+
+    [Fact]
+    public void TextFlushReadsTheTypedTextBackAndItsCloneHasItsOwnMaterial()
+    {
+        var text = Object.Instantiate(VisionResourceUtility.Prefab_Text);
+        text.SetVisionText(new VisionText { PlainText = "one", TagText = "one", InputWidth = 1, Font = { FontSize = 0.2f } });
+        // EngineLoop.Reset destroyed the default font's asset, which VisionFont.Default keeps.
+        text.txtComponent.font = Resources.Load<TMP_FontAsset>("Fonts/Restore");
+        EngineLoop.RunFrames(2);
+        text.GetComponent<TMP_InputFieldCustom>().text = "typed";
+        text.Flush();
+        Assert.Equal("typed", text.Text.PlainText);
+
+        var copy = (MonoVisionText)text.Clone();
+        Assert.NotEqual(text.GetUid(), copy.GetUid());
+        Assert.NotSame(text.txtComponent.fontMaterial, copy.txtComponent.fontMaterial);
+        copy.txtComponent.fontMaterial.SetFloat("_UnderlaySoftness", 0.7f);
+        Assert.NotEqual(0.7f, text.txtComponent.fontMaterial.GetFloat("_UnderlaySoftness"));
+    }
+
+    [Fact]
+    public void ResizeScalesTheDraggedAxesAndTheReleaseLeavesOneUndoRecord()
+    {
+        var image = Object.Instantiate(VisionResourceUtility.Prefab_Image);
+        image.SetVisionImage(new VisionImage { ImageCRC = "none", SizeDelta = new Vector2(0.4f, 0.2f) }, false);
+        image.transform.localEulerAngles = new Vector3(0, 0, 90);
+        int records = VisionApp.History.Records.Count;
+
+        image.BeginRecord();
+        // Turned a quarter, the item's right edge lies up the screen.
+        image.ForceSizeScale(new Vector3(0, 1, 0), new Vector3(0, 2, 0), OperateAxis.right);
+        Near(new Vector2(0.8f, 0.2f), image.Rect.sizeDelta);
+        image.ForceSizeScale(new Vector3(-1, 1, 0), new Vector3(-3, 3, 0), OperateAxis.topRight);
+        Near(new Vector2(1.2f, 0.6f), image.Rect.sizeDelta);
+
+        EngineLoop.SetMouseButton(0, true);
+        EngineLoop.RunFrame();
+        EngineLoop.SetMouseButton(0, false);
+        EngineLoop.RunFrame();
+        Assert.Equal(records + 1, VisionApp.History.Records.Count);
+        var size = VisionApp.History.Records.Last().First(c => c.Member != null);
+        Near(new Vector2(0.4f, 0.2f), (Vector2)size.Before);
+        Near(new Vector2(1.2f, 0.6f), (Vector2)size.After);
+
+        // The next drag starts from the size the last one left.
+        image.ForceSizeScale(new Vector3(0, 1, 0), new Vector3(0, 0.5f, 0), OperateAxis.right);
+        Near(new Vector2(0.6f, 0.6f), image.Rect.sizeDelta);
+    }
+}
