@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A colour swatch of a properties panel; a new colour raises OnValueChanged.
+/// A colour swatch of a properties panel; only a new colour raises OnValueChanged, so a panel that
+/// gives back the colour it was told of does not loop.
 /// </summary>
 public class ColorItem : MonoBehaviour
 {
@@ -14,6 +15,8 @@ public class ColorItem : MonoBehaviour
         get => color;
         set
         {
+            if (color.Equals(value))
+                return;
             color = value;
             OnValueChanged.Invoke(value);
         }

@@ -7,7 +7,31 @@ using UnityEngine.UI;
 /// </summary>
 public class CustomToggleGroup : MonoBehaviour
 {
+    /// <summary>
+    /// Set while the group itself turns its toggles, so their events are not taken as clicks.
+    /// </summary>
+    private bool setting;
+
     public UnityToggleEvent OnToggleChanged { get; } = new UnityToggleEvent();
+
+    /// <summary>
+    /// A toggle clicked on turns the others off; a click either way raises OnToggleChanged.
+    /// </summary>
+    private void Start()
+    {
+        foreach (Toggle toggle in GetComponentsInChildren<Toggle>())
+        {
+            toggle.onValueChanged.AddListener(on =>
+            {
+                if (setting)
+                    return;
+                if (on)
+                    SetOnToggle(toggle.name);
+                else
+                    OnToggleChanged.Invoke(null);
+            });
+        }
+    }
 
     /// <summary>
     /// The toggle that is on, or null when none is.
@@ -16,10 +40,7 @@ public class CustomToggleGroup : MonoBehaviour
 
     public void SetAllTogglesOff()
     {
-        foreach (Toggle toggle in GetComponentsInChildren<Toggle>())
-        {
-            toggle.isOn = false;
-        }
+        SetOnToggle(null);
     }
 
     /// <summary>
@@ -28,11 +49,13 @@ public class CustomToggleGroup : MonoBehaviour
     public void SetOnToggle(string toggleName)
     {
         Toggle on = null;
+        setting = true;
         foreach (Toggle toggle in GetComponentsInChildren<Toggle>())
         {
             toggle.isOn = toggle.name == toggleName;
             on = toggle.isOn ? toggle : on;
         }
+        setting = false;
         OnToggleChanged.Invoke(on);
     }
 }

@@ -14,4 +14,35 @@ public abstract class EditorPanel<T> : MonoBehaviour where T : EditorPanel<T>
     {
         instance = (T)this;
     }
+
+    /// <summary>
+    /// True while the panel is shown: its object is active in the scene.
+    /// </summary>
+    public bool isOn => gameObject.activeInHierarchy;
+
+    /// <summary>
+    /// Shows the panel.
+    /// </summary>
+    public void Enable()
+    {
+        gameObject.SetActive(true);
+    }
+
+    public void Disable()
+    {
+        gameObject.SetActive(false);
+    }
+
+    /// <summary>
+    /// Showing or hiding the panel's object tells the listeners of OnVisibleChanged.
+    /// </summary>
+    protected virtual void OnEnable()
+    {
+        OnVisibleChanged.Invoke(true);
+    }
+
+    protected virtual void OnDisable()
+    {
+        OnVisibleChanged.Invoke(false);
+    }
 }

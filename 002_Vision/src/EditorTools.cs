@@ -1,15 +1,9 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Vision;
-using Vision.Animation;
-using Vision.Applocation;
-using Vision.Core;
 using Vision.Editor;
 using VisionEditor;
-using v3dHelper;
 using Vision.Module;
-using vm;
-using Vision.VisionAnimation;
 
 public class EditorTools
 {

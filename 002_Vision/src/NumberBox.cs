@@ -7,12 +7,12 @@ public class NumberBox : MonoBehaviour
 {
     public UnityFloatEvent OnValueChanged { get; } = new UnityFloatEvent();
 
-    public float Value { get; private set; }
+    public float Value { get; protected set; }
 
     /// <summary>
     /// Fills the box; with notify the change is raised as if typed, without it only shown.
     /// </summary>
-    public void SetValue(float value, bool notify)
+    public virtual void SetValue(float value, bool notify)
     {
         Value = value;
         if (notify)

@@ -92,6 +92,7 @@ public class ResizeTool : HandleTools
                 }
 
 
+                VisionApp.History.EndRecordTransform(VisionEditorUtility.Editor.Data.MultipleSelectFakeRectangle, null, -1);
                 VisionApp.History.EndRecord();
 
                 isRecording = false;
@@ -124,11 +125,14 @@ public class ResizeTool : HandleTools
 
     private void RecordValue(MonoVisionItem mvi)
     {
-        
+        VisionApp.History.BeginRecordTransform(mvi.transform);
+        VisionApp.History.BeginRecordValue(mvi.Rect, typeof(RectTransform).GetProperty("sizeDelta"));
     }
 
     private void EndRecordValue(MonoVisionItem mvi)
     {
+        VisionApp.History.EndRecordTransform(mvi.transform);
+        VisionApp.History.EndRecordValue(mvi.Rect, typeof(RectTransform).GetProperty("sizeDelta"));
     }
 
     private void ActionForSingleSelection()

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using Vision.Manager;
 using Vision.Manager.TempFileSys;
@@ -7,12 +9,54 @@ using Vision.Manager.TempFileSys;
 /// </summary>
 public static class VisionApp
 {
-    private static Vision.Editor.VisionEditor editor;
+    private static readonly List<Func<bool>> lockers = new List<Func<bool>>();
 
     /// <summary>
-    /// The editor, made on first use; the scene must hold the "2d" and "3d" roots by then.
+    /// The editor, the same object as VisionEditorUtility.Editor; the scene must hold the "2d"
+    /// and "3d" roots when it is made.
     /// </summary>
-    public static Vision.Editor.VisionEditor Editor => editor ?? (editor = new Vision.Editor.VisionEditor());
+    public static Vision.Editor.VisionEditor Editor => Vision.Editor.VisionEditorUtility.Editor;
+
+    public static ApplicationState AppState { get; set; }
+
+    /// <summary>
+    /// Turns the mouse into the editor's selection.
+    /// </summary>
+    public static VisionEditor.VisionSelecter Selecter { get; } = new VisionEditor.VisionSelecter();
+
+    /// <summary>
+    /// The pointer is over the editing view: inside the window, left of the 260-pixel side area,
+    /// between the 30-pixel bottom strip and the 130-pixel top bar.
+    /// </summary>
+    public static bool MouseInEditorArea
+    {
+        get
+        {
+            UnityEngine.Vector2 mouse = UserInputUtility.MousePositionv2;
+            return mouse.x >= 0 && mouse.x < UnityEngine.Screen.width - 260 && mouse.y > 30 && mouse.y < UnityEngine.Screen.height - 130;
+        }
+    }
+
+    /// <summary>
+    /// A window over the editor, such as an open dialog, asks that the 2-D editor be left alone
+    /// while its locker returns true.
+    /// </summary>
+    public static void Register2DLockers(Func<bool> locker)
+    {
+        lockers.Add(locker);
+    }
+
+    public static bool Block2DEditor => lockers.Exists(locker => locker());
+
+    /// <summary>
+    /// The 3-D runtime editor is open.
+    /// </summary>
+    public static bool isRuntimeEditor => EditorPanel<VisionRuntimeEditor>.instance && EditorPanel<VisionRuntimeEditor>.instance.isOn;
+
+    /// <summary>
+    /// The selection may change: no tool is in the middle of a drag.
+    /// </summary>
+    public static bool Cancelable => !Vision.Editor.VisionEditorUtility.Tools.Handling;
 
     /// <summary>
     /// The undo history of the editor.
@@ -60,4 +104,13 @@ public static class VisionApp
     /// The client's account: its e-mail, password and login state.
     /// </summary>
     public static EvravelAccount Account { get; } = new EvravelAccount();
+
+    /// <summary>
+    /// Prefabs and parameters by name, such as "_float_drawer", the number box of a float row of
+    /// a property sheet.
+    /// </summary>
+    public static Dictionary<string, ParaValue> Para { get; } = new Dictionary<string, ParaValue>
+    {
+        { "_float_drawer", new ParaValue(() => new UnityEngine.GameObject("_float_drawer").AddComponent<NumberBox>()) },
+    };
 }

@@ -1,6 +1,9 @@
 using CustomCursorHelper;
 using UnityEngine;
 using Vision.Editor;
+namespace Vision.Editor
+{
+using CursorType = CustomCursorHelper.CursorType;
 /// <summary>
 /// 根据Vision情况处理光标
 /// </summary>
@@ -195,4 +198,5 @@ public class VisionCursor : MonoBehaviour, ICursorDriver, ICursorStateDriver
         }
 
     }
+}
 }

@@ -1,5 +1,5 @@
 // Stands in for the Unity engine: Cursor and CursorMode. Nothing is drawn; the cursor set last
-// is kept.
+// and whether it is visible are kept.
 namespace UnityEngine
 {
     public enum CursorMode
@@ -12,6 +12,8 @@ namespace UnityEngine
     {
         internal static Texture2D s_Texture;
         internal static Vector2 s_Hotspot;
+
+        public static bool visible { get; set; } = true;
 
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode)
         {

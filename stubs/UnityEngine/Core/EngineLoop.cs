@@ -101,6 +101,7 @@ namespace UnityEngine
             Screen.s_Height = Screen.DefaultHeight;
             Screen.s_Pending = null;
             Cursor.s_Texture = null;
+            Cursor.visible = true;
             HasQuit = false;
             ExitCode = 0;
             Application.Clear();

@@ -145,6 +145,16 @@ namespace UnityEngine
             position = position + rotation * translation;
         }
 
+        public Vector3 TransformPoint(Vector3 position)
+        {
+            return ToWorld(position);
+        }
+
+        public Vector3 InverseTransformPoint(Vector3 position)
+        {
+            return FromWorld(position);
+        }
+
         internal Vector3 ToWorld(Vector3 point)
         {
             Vector3 local = m_LocalPosition + m_LocalRotation * Scale(m_LocalScale, point);

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Vision.Module;
-using Vision.Tool;
 
 namespace Vision.Editor
 {

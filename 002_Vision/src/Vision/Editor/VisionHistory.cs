@@ -72,6 +72,20 @@ namespace Vision.Editor
             Complete(target, null, ReadPose(target, parent, siblingIndex));
         }
 
+        /// <summary>
+        /// Records the creation of the objects as one operation: each has no pose before, and its
+        /// pose after.
+        /// </summary>
+        public void RegisterCreatedObjects(Vision.Module.TimeLineObject[] objects)
+        {
+            BeginRecord();
+            foreach (Vision.Module.TimeLineObject created in objects)
+            {
+                open.Add(new Change { Target = created.transform, After = ReadPose(created.transform, null, -1) });
+            }
+            EndRecord();
+        }
+
         public void BeginRecordValue(object target, MemberInfo member)
         {
             open.Add(new Change { Target = target, Member = member, Before = ReadValue(target, member) });

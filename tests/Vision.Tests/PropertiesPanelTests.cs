@@ -1,0 +1,278 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Vision.Manager;
+using Vision.Module;
+using Xunit;
+
+/// <summary>
+/// The properties panels (jobs E10-E13) and the float row of the property sheet (E21). Each panel
+/// is built as its scene holds it, and the selection is made through the editor data.
+/// </summary>
+public class PropertiesPanelTests
+{
+    const string Png1x1 = "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGP4z8AAAAMBAQDJ/pLvAAAAAElFTkSuQmCC";
+
+    readonly MonoVisionImage image;
+
+    public PropertiesPanelTests()
+    {
+        EngineLoop.Reset();
+        HinxCor.Win32.FileDialog.TestAnswer = null;
+        new GameObject("2d root") { tag = "2d" };
+        Vision.Editor.VisionEditorUtility.Initialize();
+        image = UnityEngine.Object.Instantiate(VisionResourceUtility.Prefab_Image);
+        image.SetVisionImage(new VisionImage { ImageCRC = "a", SizeDelta = new Vector2(0.3f, 0.4f), Color = Color.red }, false);
+        Select(image);
+    }
+
+    static void Select(params MonoVisionItem[] items)
+    {
+        VisionApp.Editor.Data.SelectedItems.Clear();
+        VisionApp.Editor.Data.SelectedItems.AddRange(items);
+    }
+
+    /// <summary>
+    /// The panel's object, inactive while its fields are filled: every field of a widget type
+    /// gets its own widget, as the scene's panel has them.
+    /// </summary>
+    static T Panel<T>(Action<T> setup = null) where T : MonoBehaviour
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.SetActive(false);
+        T panel = go.AddComponent<T>();
+        foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+        {
+            if (typeof(Component).IsAssignableFrom(f.FieldType) && !typeof(MonoVisionItem).IsAssignableFrom(f.FieldType))
+            {
+                f.SetValue(panel, new GameObject(f.Name).AddComponent(f.FieldType));
+            }
+        }
+        setup?.Invoke(panel);
+        go.SetActive(true);
+        EngineLoop.RunFrame();
+        return panel;
+    }
+
+    static MonoVisionText Text(float fontSize)
+    {
+        var text = UnityEngine.Object.Instantiate(VisionResourceUtility.Prefab_Text);
+        text.SetVisionText(new VisionText { PlainText = "t", TagText = "t", InputWidth = 1, Font = { FontSize = fontSize } });
+        return text;
+    }
+
+    /// <summary>
+    /// Toggles named as in the scene, under the group.
+    /// </summary>
+    static void Toggles(CustomToggleGroup group, params string[] names)
+    {
+        foreach (string name in names)
+        {
+            new GameObject(name).AddComponent<Toggle>().transform.SetParent(group.transform);
+        }
+    }
+
+    static TF Field<TF>(object panel, string name)
+    {
+        return (TF)panel.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(panel);
+    }
+
+    [Fact]
+    public void ImagePanel_FillsFromTheImageAndEditsIt()
+    {
+        var panel = Panel<ImagePropertiesPanel>();
+        Assert.Equal(300f, panel.SizeX.Value, 3);
+        Assert.Equal(400f, panel.SizeY.Value, 3);
+
+        panel.PositionX.SetValue(5, true);
+        panel.PositionY.SetValue(-7, true);
+        panel.SizeY.SetValue(500, true);
+        panel.Alpha.SetValue(0.5f, true);
+        Assert.Equal(new Vector2(5, -7), image.Rect.anchoredPosition);
+        Assert.Equal(0.3f, image.Rect.sizeDelta.x, 4);
+        Assert.Equal(0.5f, image.Rect.sizeDelta.y, 4);
+        Assert.Equal(new Color(1, 0, 0, 0.5f), image.RawImage.color);
+
+        panel.EulerAngleZ.SetValue(30, true);
+        Assert.Equal(30f, image.Rect.localEulerAngles.z, 3);
+        panel.ResetRotation.onClick.Invoke();
+        Assert.Equal(0f, image.Rect.localEulerAngles.z, 3);
+        Assert.Equal(0f, panel.EulerAngleZ.Value);
+
+        panel.Color.Color = Color.blue;
+        panel.HorizonFlip.onClick.Invoke();
+        panel.VerticalFilp.onClick.Invoke();
+        Assert.Equal(Color.blue, image.RawImage.color);
+        Assert.True(image.transform.localScale.x < 0 && image.transform.localScale.y < 0);
+    }
+
+    /// <summary>
+    /// Native size is the texture's pixels over 1000; scale size keeps the diagonal (0.5) and
+    /// takes the texture's aspect.
+    /// </summary>
+    [Fact]
+    public void ImagePanel_NativeAndScaleSize()
+    {
+        image.RawImage.texture = new Texture2D(100, 200);
+        var panel = Panel<ImagePropertiesPanel>();
+        Field<Button>(panel, "setScaleSize").onClick.Invoke();
+        Assert.Equal(0.5f, image.Rect.sizeDelta.magnitude, 4);
+        Assert.Equal(2f, image.Rect.sizeDelta.y / image.Rect.sizeDelta.x, 4);
+        Field<Button>(panel, "setNativeSize").onClick.Invoke();
+        Assert.Equal(new Vector2(0.1f, 0.2f), image.Rect.sizeDelta);
+    }
+
+    [Fact]
+    public void ImagePanel_ReplacesTheImageFileKeepingSizeAndColour()
+    {
+        string path = Path.Combine(Path.GetTempPath(), "panel-test.png");
+        File.WriteAllBytes(path, Convert.FromBase64String(Png1x1));
+        var panel = Panel<ImagePropertiesPanel>();
+        panel.SizeX.SetValue(600, true);
+
+        HinxCor.Win32.FileDialog.TestAnswer = (filter, save) => null;
+        panel.ChoseFileInstead.onClick.Invoke();
+        Assert.Equal("a", image.Image.ImageCRC);
+
+        HinxCor.Win32.FileDialog.TestAnswer = (filter, save) => path;
+        panel.ChoseFileInstead.onClick.Invoke();
+        Assert.NotEqual("a", image.Image.ImageCRC);
+        Assert.Equal(1, image.RawImage.texture.width);
+        Assert.Equal(new Vector2(0.6f, 0.4f), image.Rect.sizeDelta);
+        Assert.Equal(Color.red, image.RawImage.color);
+    }
+
+    [Fact]
+    public void ImagePanel_LeavesOtherSelectionsAlone()
+    {
+        var canvas = UnityEngine.Object.Instantiate(VisionResourceUtility.Prefab_Canvas);
+        canvas.Rect.sizeDelta = new Vector2(16, 9);
+        Select(canvas);
+        var panel = Panel<ImagePropertiesPanel>();
+        panel.PositionX.SetValue(5, true);
+        panel.SizeX.SetValue(500, true);
+        panel.EulerAngleZ.SetValue(30, true);
+        panel.HorizonFlip.onClick.Invoke();
+        Field<Button>(panel, "setScaleSize").onClick.Invoke();
+        Assert.Equal(Vector2.zero, canvas.Rect.anchoredPosition);
+        Assert.Equal(new Vector2(16, 9), canvas.Rect.sizeDelta);
+        Assert.Equal(Vector3.one, canvas.transform.localScale);
+        Assert.Equal(0f, canvas.transform.localEulerAngles.z);
+    }
+
+    /// <summary>
+    /// The row's box comes from the "_float_drawer" prefab; pushing the same value back raises
+    /// nothing.
+    /// </summary>
+    [Fact]
+    public void PropertyFloat_RaisesOnlyRealChanges()
+    {
+        var raised = new System.Collections.Generic.List<float>();
+        var row = new Property_Float { value = 2, OnValueChanged = raised.Add };
+        var parent = new GameObject("sheet").AddComponent<RectTransform>();
+        row.Create(parent);
+        var box = parent.GetComponentInChildren<NumberBox>();
+        Assert.Equal(2f, box.Value);
+        Assert.Empty(raised);
+        box.SetValue(3, true);
+        box.SetValue(3, true);
+        Assert.Equal(new[] { 3f }, raised);
+        Assert.Equal(3f, row.value);
+    }
+
+    [Fact]
+    public void MixedPanel_ActsOnEverySelectedItem()
+    {
+        var text = Text(0.02f);
+        image.Rect.anchoredPosition = new Vector2(1, 1);
+        Select(image, text);
+        var panel = Panel<MixedPropertiesPanel>();
+        panel.offsetX.SetValue(10, true);
+        panel.offsetY.SetValue(5, true);
+        panel.width.SetValue(2, true);
+        panel.Alpha.SetValue(0.5f, true);
+        panel.AngleZ.SetValue(45, true);
+        Assert.Equal(new Vector2(11, 6), image.Rect.anchoredPosition);
+        Assert.Equal(new Vector2(10, 5), text.Rect.anchoredPosition);
+        Assert.Equal(2f, image.Rect.sizeDelta.x);
+        Assert.Equal(2f, text.Rect.sizeDelta.x);
+        Assert.Equal(0.5f, image.RawImage.canvasRendererAlpha);
+        Assert.Equal(0.5f, text.txtComponent.color.a);
+        Assert.Equal(45f, text.transform.localEulerAngles.z, 3);
+        Assert.Equal(45f, image.transform.localEulerAngles.z, 3);
+    }
+
+    [Fact]
+    public void MultipleTextPanel_ChangesEveryTextAndSkipsOthers()
+    {
+        MonoVisionText a = Text(0.02f), b = Text(0.04f);
+        Select(a, image, b);
+        var panel = Panel<MultipleTextPropertiesPanel>(p =>
+        {
+            Toggles(Field<CustomToggleGroup>(p, "m_AlignStyle"), "alignLeft", "alignCenter", "alignRight");
+            Toggles(Field<CustomToggleGroup>(p, "m_FontStyle"), "bold", "underline", "italics");
+        });
+
+        panel.fontSizeBigger.onClick.Invoke();
+        panel.FontColor.Color = Color.blue;
+        panel.Alpha.SetValue(0.5f, true);
+        panel.charSpacing.SetValue(0.1f, true);
+        panel.Alignment = TMPro.TextAlignmentOptions.TopRight;
+        Field<CustomToggleGroup>(panel, "m_FontStyle").GetComponentsInChildren<Toggle>()[2].isOn = true;
+        Assert.Equal(0.021f, a.txtComponent.fontSize, 5);
+        Assert.Equal(0.041f, b.txtComponent.fontSize, 5);
+        Assert.Equal(new Color(0, 0, 1, 0.5f), b.txtComponent.color);
+        Assert.Equal(4.1f, b.txtComponent.characterSpacing, 4);
+        Assert.Equal(TMPro.TextAlignmentOptions.Right, a.txtComponent.alignment);
+        Assert.Equal(TMPro.FontStyles.Italic, b.txtComponent.fontStyle);
+        Assert.Equal(Color.red, image.RawImage.color);
+    }
+
+    /// <summary>
+    /// With one item selected both multiple-selection panels leave it alone.
+    /// </summary>
+    [Fact]
+    public void MultiplePanels_DoNothingForOneItem()
+    {
+        var text = Text(0.02f);
+        Select(text);
+        var texts = Panel<MultipleTextPropertiesPanel>();
+        var mixed = Panel<MixedPropertiesPanel>();
+        texts.fontSizeBigger.onClick.Invoke();
+        mixed.offsetX.SetValue(10, true);
+        mixed.AngleZ.SetValue(45, true);
+        Assert.Equal(0.02f, text.txtComponent.fontSize, 5);
+        Assert.Equal(Vector2.zero, text.Rect.anchoredPosition);
+        Assert.Equal(0f, text.transform.localEulerAngles.z);
+    }
+
+    /// <summary>
+    /// Typing reaches the text at the next frame; a size step multiplies by 1.35; the style
+    /// toggle clicked sets the text's style.
+    /// </summary>
+    [Fact]
+    public void TextPanel_WritesTypedTextSizeAndStyle()
+    {
+        var text = Text(20f);
+        text.txtComponent.font = Resources.Load<TMPro.TMP_FontAsset>("Fonts/Panel");
+        Select(text);
+        var panel = Panel<TextPropertiesPanel>(p =>
+        {
+            Toggles(Field<CustomToggleGroup>(p, "m_AlignStyle"), "alignLeft", "alignCenter", "alignRight");
+            Toggles(Field<CustomToggleGroup>(p, "m_FontStyle"), "bold", "underline", "italics");
+        });
+        Assert.Equal("t", panel.textInputField.text);
+
+        panel.textInputField.text = "typed";
+        Assert.Equal("t", text.Text.PlainText);
+        EngineLoop.RunFrame();
+        Assert.Equal("typed", text.Text.PlainText);
+
+        panel.fontSizeBigger.onClick.Invoke();
+        Assert.Equal(27f, text.txtComponent.fontSize, 3);
+        Field<CustomToggleGroup>(panel, "m_FontStyle").GetComponentsInChildren<Toggle>()[0].isOn = true;
+        Assert.Equal(TMPro.FontStyles.Bold, text.txtComponent.fontStyle);
+    }
+}
