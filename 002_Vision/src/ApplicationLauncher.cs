@@ -152,7 +152,7 @@ public class ApplicationLauncher : MonoBehaviour
     /// </summary>
     void HandlePlayer()
     {
-
+        VisionApp.AppState = ApplicationState.Play;
     }
     /// <summary>
     /// 处理加载进度

@@ -16,9 +16,7 @@ using Vision.Assets;
 using Vision.Editor;
 using Vision.Manager;
 using Vision.Module;
-using Vision.Module.RuntimeRelated;
 using Vision.Reporter;
-using Vision.RRRP;
 using Debug = UnityEngine.Debug;
 using Image = UnityEngine.UI.Image;
 

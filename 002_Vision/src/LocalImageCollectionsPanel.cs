@@ -73,8 +73,7 @@ public class LocalImageCollectionsPanel : EditorPanel<LocalImageCollectionsPanel
             }
             else
             {
-                // When the bytes cannot be read as an image, nothing is created and nothing is
-                // logged.
+                // When the bytes cannot be read as an image, nothing is created.
                 if (ImageAsset.TryFromData(www.downloadHandler.data, out var asset))
                 {
                     VisionApp.assets.AddImage(asset);
@@ -97,6 +96,10 @@ public class LocalImageCollectionsPanel : EditorPanel<LocalImageCollectionsPanel
                     {
                         monoimg.Flush();
                     }, 1f);
+                }
+                else
+                {
+                    Debug.LogError("Not an image:" + url);
                 }
             }
         }

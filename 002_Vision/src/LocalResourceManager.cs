@@ -13,6 +13,8 @@ public static class LocalResourceManager
 
     private static readonly List<string> files = new List<string>();
 
+    public static IReadOnlyList<string> Files => files;
+
     /// <summary>
     /// The file of a bundle: the one named after it, with any extension.
     /// </summary>

@@ -1,4 +1,3 @@
-using SlateUi.DragDroper.Source;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,11 +1,8 @@
 using HinxCor;
-using HinxCor.Support;
-using SlateUi.DragDroper.Source;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using HinxCor.Win32;
-using Ookii.Dialogs;
 using System.Windows.Forms;
 
 public class SVGShapeItem : MonoBehaviour, IPointerDownHandler

@@ -1,5 +1,3 @@
-using HinxCor.Component.SVGTool;
-using SlateUi.DragDroper.Source;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

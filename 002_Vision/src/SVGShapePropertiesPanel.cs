@@ -1,4 +1,3 @@
-using HinxCor.Support;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

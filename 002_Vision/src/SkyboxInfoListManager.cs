@@ -1,6 +1,4 @@
 using HinxCor;
-using HinxCor.Support;
-using HinxCor.Support.RestSharp;
 using HinxCor.Win32;
 using LitJson;
 using System;

@@ -1,5 +1,3 @@
-using HinxCor.Support;
-using HinxCor.Support.RestSharp;
 using HinxCor.Win32;
 using LitJson;
 using System;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using HinxCor.Support;
 using UnityEngine.UI;
 using TMPro;
 

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// An on/off switch; turning it raises OnValueChanged.
+/// An on/off switch; turning it over raises OnValueChanged, setting the state it has raises
+/// nothing.
 /// </summary>
 public class UserSwitch : MonoBehaviour
 {
@@ -14,6 +15,8 @@ public class UserSwitch : MonoBehaviour
         get => isOn;
         set
         {
+            if (isOn == value)
+                return;
             isOn = value;
             OnValueChanged.Invoke(value);
         }

@@ -101,6 +101,72 @@ public static class VisionApp
     }
 
     /// <summary>
+    /// Turns a project into scene objects.
+    /// </summary>
+    public static Vision.Module.IVisionBuilder Builder { get; } = new PlayerBuilder();
+
+    public static VisionEditorVersion Version { get; } = new VisionEditorVersion(3, 0, 0, VersionMark.Release);
+
+    public static VisionFontCollection FontCollection { get; } = new VisionFontCollection();
+
+    public static VisionAnimationEditor AnimationEditor { get; } = new VisionAnimationEditor();
+
+    /// <summary>
+    /// At startup: no state yet, and the temp files and bundle cache of the last run are dropped.
+    /// </summary>
+    public static void INIT()
+    {
+        AppState = ApplicationState.Nil;
+        ClearTmpFolder();
+        ClearBundleCache();
+    }
+
+    /// <summary>
+    /// The project has changes not saved: the editor recorded operations.
+    /// </summary>
+    public static bool GetIsProjectHasNew() => History.Records.Count > 0;
+
+    public static void LoadEditor() => ApplicationLauncherV2.singleton.LoadEditor();
+
+    /// <summary>
+    /// Downloads into the local resource folder each resource of the content server's list that
+    /// is not there, then reads the folder again.
+    /// </summary>
+    public static void HandleRemoteResource()
+    {
+        var missing = new Dictionary<string, string>();
+        foreach (var item in RemoteResourceManager.Resources)
+        {
+            if (!LocalResourceManager.TryRequestFileByName(item.Key, out string file))
+            {
+                missing.Add(Path.Combine(LocalResourceManager.Folder, item.Key), item.Value);
+            }
+        }
+        if (missing.Count == 0)
+        {
+            return;
+        }
+        System.Threading.Tasks.Task.Run(() =>
+        {
+            foreach (var item in missing)
+            {
+                try
+                {
+                    using (var client = new System.Net.WebClient())
+                    {
+                        client.DownloadFile(item.Value, item.Key);
+                    }
+                }
+                catch (Exception e)
+                {
+                    HinxCor.Unity.CoroutineHelper.PushJob(() => UnityEngine.Debug.LogWarning(item.Value + ": " + e.Message));
+                }
+            }
+            HinxCor.Unity.CoroutineHelper.PushJob(() => HinxCor.Unity.CoroutineHelper.Run(LocalResourceManager.UpdateResourceInfoDatabaseAsync()));
+        });
+    }
+
+    /// <summary>
     /// The client's account: its e-mail, password and login state.
     /// </summary>
     public static EvravelAccount Account { get; } = new EvravelAccount();

@@ -322,8 +322,8 @@ public class VisionPlayer : MonoBehaviour
     }
     private IEnumerator WaitVisionInitFinished(Action onfinished)
     {
-        // Without the launcher a one-group empty project is made so the player can still run.
-        if (!ApplicationLauncherV2.HasRunLauncher)
+        // Without either launcher a one-group empty project is made so the player can still run.
+        if (!ApplicationLauncherV2.HasRunLauncher && !ApplicationLauncher.HasRunLauncher)
         {
             var testBaseProject = new VisionProject();
             testBaseProject.Data = new VisionGroup[] { new VisionGroup() { ObservationPoint = new VirtualTransform(), Canvas = new Vision.Module.VisionCanvas() } };

@@ -15,12 +15,16 @@ static class Program
         listener.Start();
         Console.WriteLine("listening on " + args[0]);
         var accounts = new AccountsServer();
+        var content = new ContentServer();
+        var releases = new ReleaseServer();
         while (true)
         {
             var context = listener.GetContext();
             string reply;
+            byte[] served = null;
             try
             {
+                served = content.Answer(context.Request.Url) ?? releases.Answer(context.Request.Url);
                 reply = accounts.Answer(context.Request.Url.AbsolutePath, ReadForm(context.Request));
             }
             catch (Exception e)
@@ -28,8 +32,8 @@ static class Program
                 reply = null;
                 Console.Error.WriteLine(e);
             }
-            var bytes = Encoding.UTF8.GetBytes(reply ?? "not found");
-            context.Response.StatusCode = reply == null ? 404 : 200;
+            var bytes = served ?? Encoding.UTF8.GetBytes(reply ?? "not found");
+            context.Response.StatusCode = served == null && reply == null ? 404 : 200;
             context.Response.ContentType = "text/plain; charset=utf-8";
             context.Response.OutputStream.Write(bytes, 0, bytes.Length);
             context.Response.Close();

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -60,6 +61,7 @@ public class PropertiesPanelTests
     {
         var text = UnityEngine.Object.Instantiate(VisionResourceUtility.Prefab_Text);
         text.SetVisionText(new VisionText { PlainText = "t", TagText = "t", InputWidth = 1, Font = { FontSize = fontSize } });
+        text.txtComponent.font = Resources.Load<TMPro.TMP_FontAsset>("Fonts/Panel");
         return text;
     }
 
@@ -72,6 +74,33 @@ public class PropertiesPanelTests
         {
             new GameObject(name).AddComponent<Toggle>().transform.SetParent(group.transform);
         }
+    }
+
+    /// <summary>
+    /// The text panel for the text, with its toggles and the shadow switch's label as the scene
+    /// has them.
+    /// </summary>
+    static TextPropertiesPanel TextPanel(MonoVisionText text, params string[] moreStyles)
+    {
+        Select(text);
+        return Panel<TextPropertiesPanel>(p =>
+        {
+            Toggles(Field<CustomToggleGroup>(p, "m_AlignStyle"), "alignLeft", "alignCenter", "alignRight");
+            Toggles(Field<CustomToggleGroup>(p, "m_FontStyle"), "bold", "underline", "italics");
+            Toggles(Field<CustomToggleGroup>(p, "m_FontStyle"), moreStyles);
+            new GameObject("label").AddComponent<Text>().transform.SetParent(Field<UserSwitch>(p, "HasShadowSw").transform);
+        });
+    }
+
+    static MonoVisionSVG Shape(float width, float height, SvgStrokeLineJoin join)
+    {
+        var svg = UnityEngine.Object.Instantiate(VisionResourceUtility.Prefab_Shape);
+        svg.SetShape(new VisionShape(new SVGModule
+        {
+            Type = "SvgShape_Star", Width = width, Height = height,
+            Style = new StrokeStyle { color = Color.red, fill = new Color(0, 0, 1, 0.5f), LineJoin = join, Opacity = 0.4f, Width = 3 }
+        }));
+        return svg;
     }
 
     static TF Field<TF>(object panel, string name)
@@ -255,14 +284,8 @@ public class PropertiesPanelTests
     [Fact]
     public void TextPanel_WritesTypedTextSizeAndStyle()
     {
-        var text = Text(20f);
-        text.txtComponent.font = Resources.Load<TMPro.TMP_FontAsset>("Fonts/Panel");
-        Select(text);
-        var panel = Panel<TextPropertiesPanel>(p =>
-        {
-            Toggles(Field<CustomToggleGroup>(p, "m_AlignStyle"), "alignLeft", "alignCenter", "alignRight");
-            Toggles(Field<CustomToggleGroup>(p, "m_FontStyle"), "bold", "underline", "italics");
-        });
+        var panel = TextPanel(Text(20f));
+        var text = (MonoVisionText)VisionApp.Editor.Data.CurrentSelect;
         Assert.Equal("t", panel.textInputField.text);
 
         panel.textInputField.text = "typed";
@@ -274,5 +297,176 @@ public class PropertiesPanelTests
         Assert.Equal(27f, text.txtComponent.fontSize, 3);
         Field<CustomToggleGroup>(panel, "m_FontStyle").GetComponentsInChildren<Toggle>()[0].isOn = true;
         Assert.Equal(TMPro.FontStyles.Bold, text.txtComponent.fontStyle);
+    }
+
+    /// <summary>
+    /// The font chosen in the list opened under the font button reaches the text as one undo
+    /// record, and the list closes.
+    /// </summary>
+    [Fact]
+    public void TextPanel_FontChoiceThroughTheListWithUndo()
+    {
+        FontManager.RegisterFont(new VisionFont("T_Pick", false, Resources.Load<Font>("Fonts/Pick")));
+        VisionFontSelection.Init();
+        var text = Text(20f);
+        var panel = TextPanel(text);
+        int records = VisionApp.History.Records.Count;
+
+        panel.FontSelection.onClick.Invoke();
+        Button pick = Array.Find(UnityEngine.Object.FindObjectsOfType<Button>(), b => b.name == "T_Pick");
+        Assert.Equal(panel.FontSelection.transform.position - new Vector3(0, 15, 0), pick.transform.parent.position);
+        pick.onClick.Invoke();
+
+        Assert.Equal("T_Pick", text.txtComponent.font.name);
+        Assert.Equal("T_Pick", text.Text.Font.FontName);
+        Assert.False(pick.gameObject.activeInHierarchy);
+        Assert.Equal(records + 1, VisionApp.History.Records.Count);
+        var change = VisionApp.History.Records.Last().Single();
+        Assert.DoesNotContain("T_Pick", ((TimeLineData_txt)change.Before).TextJson);
+        Assert.Contains("T_Pick", ((TimeLineData_txt)change.After).TextJson);
+    }
+
+    /// <summary>
+    /// The colour takes its alpha from the alpha box; spacing is relative to font size; alignment
+    /// and style go by toggle name, and a toggle of another name throws.
+    /// </summary>
+    [Fact]
+    public void TextPanel_ColourAlignmentStyleAndSpacing()
+    {
+        var text = Text(20f);
+        var panel = TextPanel(text, "strike");
+        panel.Alpha.SetValue(0.25f, true);
+        panel.FontColor.Color = Color.blue;
+        Assert.Equal(new Color(0, 0, 1, 0.25f), text.txtComponent.color);
+        panel.Alpha.SetValue(0.5f, true);
+        Assert.Equal(new Color(0, 0, 1, 0.5f), text.txtComponent.color);
+        Assert.Equal(new Color(0, 0, 1, 0.5f), panel.FontColor.Color);
+
+        panel.charSpacing.SetValue(0.01f, true);
+        panel.lineSpacing.SetValue(0.02f, true);
+        Assert.Equal(200f, text.txtComponent.characterSpacing, 3);
+        Assert.Equal(400f, text.txtComponent.lineSpacing, 3);
+
+        panel.Alignment = TMPro.TextAlignmentOptions.Top;
+        panel.FontStyle = TMPro.FontStyles.Underline;
+        Assert.Equal(TMPro.TextAlignmentOptions.Center, text.txtComponent.alignment);
+        Assert.Equal(TMPro.FontStyles.Underline, text.txtComponent.fontStyle);
+        panel.FontStyle = TMPro.FontStyles.Bold | TMPro.FontStyles.Italic;
+        Assert.Equal(TMPro.FontStyles.Normal, text.txtComponent.fontStyle);
+        Assert.ThrowsAny<Exception>(() => Field<CustomToggleGroup>(panel, "m_FontStyle").SetOnToggle("strike"));
+    }
+
+    /// <summary>
+    /// Turning the shadow on first gives it the defaults; off zeroes softness and dilate on the
+    /// material but keeps the panel's values, which the next turn on restores.
+    /// </summary>
+    [Fact]
+    public void TextPanel_ShadowSwitchDefaultsAndMaterial()
+    {
+        var text = Text(20f);
+        var panel = TextPanel(text);
+        var sw = Field<UserSwitch>(panel, "HasShadowSw");
+        Material mat = text.txtComponent.fontMaterial;
+
+        sw.IsOn = true;
+        Assert.True(text.Text.Style.HasShadow);
+        Assert.Equal("开启", sw.GetComponentInChildren<Text>().text);
+        Assert.True(Field<CanvasGroup>(panel, "ShadowProperties").interactable);
+        Assert.Equal(0.5f, mat.GetFloat("_UnderlaySoftness"));
+        Assert.Equal(0f, mat.GetFloat("_UnderlayDilate"));
+        Assert.Equal(1f, mat.GetFloat("_UnderlayOffsetX"));
+        Assert.Equal(-1f, mat.GetFloat("_UnderlayOffsetY"));
+
+        Field<NumberBox>(panel, "ShadowDilate").SetValue(0.8f, true);
+        Field<NumberBox>(panel, "ShadowAlpha").SetValue(0.3f, true);
+        Assert.Equal(0.6f, mat.GetFloat("_UnderlayDilate"), 4);
+        Assert.Equal(0.3f, mat.GetColor("_UnderlayColor").a, 4);
+
+        sw.IsOn = false;
+        Assert.False(text.Text.Style.HasShadow);
+        Assert.Equal(0f, mat.GetFloat("_UnderlaySoftness"));
+        Assert.Equal(-1f, mat.GetFloat("_UnderlayDilate"));
+        sw.IsOn = true;
+        Assert.Equal(0.6f, mat.GetFloat("_UnderlayDilate"), 4);
+    }
+
+    /// <summary>
+    /// Shown again, the panel fills its shadow controls from the stored style under the lock:
+    /// the shadow colour is not written with the alpha box's old value.
+    /// </summary>
+    [Fact]
+    public void TextPanel_FillsItselfWithoutWritingBack()
+    {
+        var text = Text(20f);
+        var panel = TextPanel(text);
+        Color shadow = text.txtComponent.fontMaterial.GetColor("_UnderlayColor");
+        text.Text.Style.ShadowColor = new Color(0, 1, 0, 0.5f);
+        text.Text.Style.ColorSize = 1.6f;
+        panel.Disable();
+        panel.Enable();
+        Assert.Equal(new Color(0, 1, 0, 0.5f), Field<ColorItem>(panel, "ShadowColor").Color);
+        Assert.Equal(0.5f, Field<NumberBox>(panel, "ShadowAlpha").Value);
+        Assert.Equal(0.8f, Field<NumberBox>(panel, "ShadowDilate").Value, 4);
+        Assert.Equal(shadow, text.txtComponent.fontMaterial.GetColor("_UnderlayColor"));
+    }
+
+    /// <summary>
+    /// Filled from the selected shape without writing back (a bevel join stays bevel); the
+    /// stroke range is a quarter of the larger side, clamped to 20-150.
+    /// </summary>
+    [Fact]
+    public void ShapePanel_FillsFromTheShapeWithItsStrokeRange()
+    {
+        MonoVisionSVG small = Shape(40, 40, SvgStrokeLineJoin.round), wide = Shape(400, 200, SvgStrokeLineJoin.bevel);
+        Select(small);
+        var panel = Panel<SVGShapePropertiesPanel>();
+        Assert.Equal(1, panel.JoinLineType.value);
+        panel.StrokeSize.SetValue(500, true);
+        Assert.Equal(20f, small.GetLineWidth());
+
+        Select(wide);
+        panel.Disable();
+        panel.Enable();
+        Assert.Equal(SvgStrokeLineJoin.bevel, wide.GetLineJoinType());
+        Assert.Equal(0, panel.JoinLineType.value);
+        Assert.Equal(Color.red, panel.LineColor.Color);
+        Assert.Equal(0.4f, panel.OutlineAlpha.Value);
+        Assert.Equal(new Color(0, 0, 1, 0.5f), panel.FillColor.Color);
+        Assert.Equal(0.5f, panel.FillAlpha.Value);
+        panel.StrokeSize.SetValue(500, true);
+        Assert.Equal(100f, wide.GetLineWidth());
+    }
+
+    /// <summary>
+    /// Colour, alpha, width and join edits reach the shape's style; it redraws on mouse release.
+    /// </summary>
+    [Fact]
+    public void ShapePanel_EditsReachTheStyleAndRedrawOnRelease()
+    {
+        var svg = Shape(400, 200, SvgStrokeLineJoin.bevel);
+        Select(svg);
+        var panel = Panel<SVGShapePropertiesPanel>();
+        panel.OutlineAlpha.SetValue(0.7f, true);
+        panel.LineColor.Color = new Color(0, 1, 0);
+        panel.FillColor.Color = new Color(1, 1, 0);
+        panel.FillAlpha.SetValue(0.2f, true);
+        panel.StrokeSize.SetValue(5, true);
+        panel.JoinLineType.value = 1;
+        StrokeStyle style = svg.module.Style;
+        Assert.Equal(new Color(0, 1, 0), style.color);
+        Assert.Equal(0.7f, style.Opacity);
+        Assert.Equal(new Color(1, 1, 0, 0.2f), style.fill);
+        Assert.Equal(5f, style.Width);
+        Assert.Equal(SvgStrokeLineJoin.round, style.LineJoin);
+        panel.JoinLineType.value = 0;
+        Assert.Equal(SvgStrokeLineJoin.miter, style.LineJoin);
+
+        svg.RawImage.texture = null;
+        EngineLoop.SetMouseButton(0, true);
+        EngineLoop.RunFrame();
+        Assert.Null(svg.RawImage.texture);
+        EngineLoop.SetMouseButton(0, false);
+        EngineLoop.RunFrame();
+        Assert.NotNull(svg.RawImage.texture);
     }
 }

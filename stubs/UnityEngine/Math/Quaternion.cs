@@ -97,6 +97,28 @@ namespace UnityEngine
             return d >= 360f ? 0f : d;
         }
 
+        // Spherical interpolation along the shorter arc, t clamped to 0..1.
+        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
+        {
+            t = Mathf.Clamp01(t);
+            float dot = a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
+            if (dot < 0f)
+            {
+                b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
+                dot = -dot;
+            }
+            float wa = 1f - t, wb = t;
+            if (dot < 0.9995f)
+            {
+                double theta = Math.Acos(dot), sin = Math.Sin(theta);
+                wa = (float)(Math.Sin((1 - t) * theta) / sin);
+                wb = (float)(Math.Sin(t * theta) / sin);
+            }
+            var q = new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
+            float n = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
+            return new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
+        }
+
         public static Quaternion Inverse(Quaternion q)
         {
             float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;

@@ -1,0 +1,6 @@
+/// <summary>
+/// The panel of the sign-in form.
+/// </summary>
+public class AccountLoginPanel : MonoUISingleton<AccountLoginPanel>
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The panel of the register form.
+/// </summary>
+public class AccountRegisterPanel : MonoUISingleton<AccountRegisterPanel>
+{
+}

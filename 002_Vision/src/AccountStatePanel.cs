@@ -1,0 +1,6 @@
+/// <summary>
+/// The panel of the signed-in account.
+/// </summary>
+public class AccountStatePanel : MonoUISingleton<AccountStatePanel>
+{
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// What an editor menu entry is.
+/// </summary>
+public enum MenuItemType
+{
+    Button,
+    Toggle,
+    Separator,
+}
