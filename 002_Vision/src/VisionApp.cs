@@ -129,11 +129,16 @@ public static class VisionApp
     public static void LoadEditor() => ApplicationLauncherV2.singleton.LoadEditor();
 
     /// <summary>
-    /// Downloads into the local resource folder each resource of the content server's list that
-    /// is not there, then reads the folder again.
+    /// Once the content server's list is in, downloads each resource of it that the local
+    /// resource folder lacks, then reads the folder again.
     /// </summary>
     public static void HandleRemoteResource()
     {
+        if (!RemoteResourceManager.Ready)
+        {
+            HinxCor.Unity.CoroutineHelper.DoInLater(HandleRemoteResource, 0.5f);
+            return;
+        }
         var missing = new Dictionary<string, string>();
         foreach (var item in RemoteResourceManager.Resources)
         {

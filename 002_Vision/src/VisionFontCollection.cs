@@ -37,7 +37,7 @@ public class VisionFontCollection
                 continue;
             }
             objectDao.Save(read.Result);
-            log("字体 " + read.Result.FontName, (i + 1f) / files.Length);
+            log("font " + read.Result.FontName, (i + 1f) / files.Length);
         }
         onFinished();
     }

@@ -1,3 +1,6 @@
+using System.IO;
+using System.Text;
+using VisionManager.Assets.Image;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -55,8 +58,6 @@ public class RestoreProjectTests
     {
         var text = Object.Instantiate(VisionResourceUtility.Prefab_Text);
         text.SetVisionText(new VisionText { PlainText = "one", TagText = "one", InputWidth = 1, Font = { FontSize = 0.2f } });
-        // EngineLoop.Reset destroyed the default font's asset, which VisionFont.Default keeps.
-        text.txtComponent.font = Resources.Load<TMP_FontAsset>("Fonts/Restore");
         EngineLoop.RunFrames(2);
         text.GetComponent<TMP_InputFieldCustom>().text = "typed";
         text.Flush();
@@ -96,5 +97,84 @@ public class RestoreProjectTests
         // The next drag starts from the size the last one left.
         image.ForceSizeScale(new Vector3(0, 1, 0), new Vector3(0, 0.5f, 0), OperateAxis.right);
         Near(new Vector2(0.6f, 0.6f), image.Rect.sizeDelta);
+    }
+
+    const string GroundFile = ".fsv~\\____ground";
+    const string Png = "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg==";
+
+    static VisionGroup Group(int index, string crc)
+    {
+        var text = new VisionText { PlainText = "t", TagText = "t", InputWidth = 1, HierarchyIndex = 0, Font = { FontSize = 0.2f } };
+        var shape = Shape(240, 240);
+        shape.HierarchyIndex = 1;
+        var image = new VisionImage { ImageCRC = crc, SizeDelta = new Vector2(0.3f, 0.2f), HierarchyIndex = 2 };
+        return new VisionGroup { Canvas = new VisionCanvas { GroupIndex = index }, Images = { image }, Texts = { text }, Shapes = { shape } };
+    }
+
+    // The ground's data is decoded on a worker thread, so frames run until the result or 5 s.
+    static void Frames(System.Func<bool> until)
+    {
+        for (var end = System.DateTime.Now.AddSeconds(5); !until() && System.DateTime.Now < end;)
+            EngineLoop.RunFrame();
+    }
+
+    [Fact]
+    public void AsyncRestoreBuildsGroundPlayableAndEachCanvasWithItsItemsInHierarchyOrder()
+    {
+        ApplicationLauncherV2.HasRunLauncher = true;
+        ImageAsset.TryFromData(System.Convert.FromBase64String(Png), out ImageAsset asset);
+        VisionApp.assets.AddImage(asset);
+        File.WriteAllText(GroundFile, "AssetBundle ground\nMaterial Grass");
+        AssetBundle.LoadFromMemory(Encoding.UTF8.GetBytes("AssetBundle props\nGameObject Chair"));
+        var project = new VisionProject { Data = new[] { Group(1, asset.CRC), Group(0, asset.CRC) } };
+        project.Playbles.Add(new VisionPlayable { ObjectInfo = { BundleName = "props", AssetName = "Chair" } });
+        string result = null;
+
+        VisionApp.Builder.AsyncRestoreVisionProject(project, (ok, code) => result = ok + code, (p, log) => { });
+        Frames(() => result != null);
+        File.Delete(GroundFile);
+
+        Assert.Equal("True0", result);
+        var data = VisionApp.Editor.Data;
+        Assert.Equal("Grass", data.GroundMeshRenderer.material.name);
+        Assert.Equal("Chair", data.D3Root.GetComponentInChildren<MonoVisionPlayable>().name);
+        var canvases = data.CanvasDataActives;
+        Assert.Equal(new[] { 0, 1 }, canvases.Select(c => c.DisplayIndex));
+        foreach (var canvas in canvases)
+        {
+            Assert.Same(data.D2Root, canvas.transform.parent);
+            var items = canvas.GetComponentsInChildren<MonoVisionItem>().Skip(1).ToArray();
+            Assert.Equal(new[] { typeof(MonoVisionText), typeof(MonoVisionSVG), typeof(MonoVisionImage) }, items.Select(i => i.GetType()));
+            Assert.Same(asset.Get(), ((MonoVisionImage)items[2]).RawImage.texture);
+        }
+    }
+
+    [Fact]
+    public void SynchronousRestoreBuildsOnlyImagesAndTexts()
+    {
+        var project = new VisionProject { Data = new[] { Group(0, "none") } };
+        new PlayerBuilder().RestoreVisionProject(project, null);
+        var canvas = Object.FindObjectOfType<MonoVisionCanvas>();
+        var items = canvas.GetComponentsInChildren<MonoVisionItem>().Skip(1);
+        Assert.Equal(new[] { typeof(MonoVisionImage), typeof(MonoVisionText) }, items.Select(i => i.GetType()).OrderBy(t => t.Name));
+        Assert.Empty(Object.FindObjectsOfType<MonoVisionPlayable>());
+    }
+
+    [Fact]
+    public void GroundTakesTheBundlesFirstMaterialOnOnePlane()
+    {
+        var handler = new VisionGroundHandler();
+        handler.Handle(new VisionGround());
+        Assert.False(VisionApp.Editor.Data.GroundMeshRenderer);
+
+        foreach (var material in new[] { "Sand", "Snow" })
+        {
+            var bundle = "AssetBundle " + material + "\nMaterial " + material + "\nMaterial Other";
+            handler.Handle(new VisionGround { GroundMaterialBundleName = material, GroundMaterialData = System.Convert.ToBase64String(Encoding.UTF8.GetBytes(bundle)) });
+            Frames(() => VisionApp.Editor.Data.GroundMeshRenderer && VisionApp.Editor.Data.GroundMeshRenderer.material.name == material);
+            Assert.Equal(material, VisionApp.Editor.Data.GroundMeshRenderer.material.name);
+        }
+        File.Delete(GroundFile);
+        Assert.Single(VisionApp.Editor.Data.D3Root.GetComponentsInChildren<MeshRenderer>());
     }
 }

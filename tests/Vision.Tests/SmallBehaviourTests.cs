@@ -3,6 +3,7 @@ using System.Reflection;
 using HinxCor.Unity.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -130,5 +131,52 @@ public class SmallBehaviourTests
         Application.logMessageReceived += (c, s, t) => logged.Add(c);
         root.AddComponent<DebugButtonName>().Debug("ok");
         Assert.Contains("ok", logged);
+    }
+
+    [Fact]
+    public void TheWindowDragsOnlyFromTheTopStripAndOnTheHomePageBetween100AndWidthLess400()
+    {
+        FlexibleUnityWindowHelper.NormalSizeWithoutFrame();
+        new GameObject("drag").AddComponent<VisionDragUnityObject>();
+        EngineLoop.SetAxis("Mouse X", 5);
+        EngineLoop.SetMouseButton(0, true);
+        int top = Screen.height - 10, w = Screen.width;
+        Assert.True(Drags(ApplicationState.Edit, 50, top));
+        Assert.False(Drags(ApplicationState.Edit, 50, Screen.height - 30));
+        Assert.True(Drags(ApplicationState.TmpManage, 200, top));
+        Assert.False(Drags(ApplicationState.TmpManage, 100, top));
+        Assert.False(Drags(ApplicationState.TmpManage, w - 400, top));
+        FlexibleUnityWindowHelper.FullSizeWidthoutFrame();
+        Assert.False(Drags(ApplicationState.Edit, 50, Screen.height - 10));
+    }
+
+    static bool Drags(ApplicationState state, float x, float y)
+    {
+        VisionApp.AppState = state;
+        EngineLoop.SetMousePosition(new Vector3(x, y, 0));
+        var before = FlexibleUnityWindowHelper.Position;
+        EngineLoop.RunFrame();
+        return FlexibleUnityWindowHelper.Position != before;
+    }
+
+    [Fact]
+    public void EscInTheDemoGoesThroughTheLoaderToTheEditorAndTheMenuMakesItsFirstItemAButton()
+    {
+        var go = new GameObject("Launcher");
+        go.SetActive(false);
+        Object.DontDestroyOnLoad(go);
+        ApplicationLauncherV2.singleton = go.AddComponent<ApplicationLauncherV2>();
+        typeof(ApplicationLauncherV2).GetMethod("INIT", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ApplicationLauncherV2.singleton, null);
+        new GameObject("demo").AddComponent<Demo_EscToEditor>();
+        EngineLoop.SetKey(KeyCode.Escape, true);
+        EngineLoop.RunFrames(2);
+        Assert.Equal(4, SceneManager.GetActiveScene().buildIndex);
+        EngineLoop.RunFrames(1100);
+        Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
+
+        var menu = new GameObject("menu").AddComponent<EditorMenu>();
+        menu.Items = new[] { new VisionMenuItem { type = MenuItemType.Separator } };
+        EngineLoop.RunFrame();
+        Assert.Equal(MenuItemType.Button, menu.Items[0].type);
     }
 }
