@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using NetMQ;
 using NetMQ.Sockets;
 
@@ -64,14 +65,14 @@ public class SZMQ_C2S : IServiceServer
         var client = msg[0].ToByteArray();
         if (!clients.Exists(c => Equal(c, client))) clients.Add(client);
         string result;
-        Handle(msg[1].ConvertToString(), out result);
-        e.Socket.SendMoreFrame(client).SendMoreFrame(Reply).SendFrame(result ?? string.Empty);
+        Handle(msg[1].ConvertToString(Encoding.UTF8), out result);
+        e.Socket.SendMoreFrame(client).SendMoreFrame(Reply).SendFrame(Encoding.UTF8.GetBytes(result ?? string.Empty));
     }
 
     private void Push(string info)
     {
         foreach (var client in clients)
-            socket.SendMoreFrame(client).SendMoreFrame(Command).SendFrame(info);
+            socket.SendMoreFrame(client).SendMoreFrame(Command).SendFrame(Encoding.UTF8.GetBytes(info));
     }
 
     private static bool Equal(byte[] a, byte[] b)

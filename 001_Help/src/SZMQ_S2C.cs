@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Text;
 using NetMQ;
 using NetMQ.Sockets;
 
@@ -31,12 +32,12 @@ public class SZMQ_S2C : IServiceClient
         {
             var request = e.Queue.Dequeue();
             waiting.Enqueue(request.resultHandle);
-            socket.SendFrame(request.request ?? string.Empty);
+            socket.SendFrame(Encoding.UTF8.GetBytes(request.request ?? string.Empty));
         };
         socket.ReceiveReady += (s, e) =>
         {
             var kind = e.Socket.ReceiveFrameString();
-            var text = e.Socket.ReceiveFrameString();
+            var text = e.Socket.ReceiveFrameString(Encoding.UTF8);
             if (kind == SZMQ_C2S.Reply)
                 waiting.Dequeue()?.Invoke(text);
             else

@@ -15,9 +15,4 @@ public static class VisionUpgradeWindow
         objectDao.Save(detail.version);
         Debug.Log("Upgrade window: " + detail.version + (detail.forceUpdate ? " (forced)" : ""));
     }
-
-    public static void SetOff()
-    {
-        EwbManager.UpgradeWindowInOn = false;
-    }
 }

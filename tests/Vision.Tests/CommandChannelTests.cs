@@ -73,5 +73,8 @@ public class CommandChannelTests
         {
             Assert.True(second.WaitForExit(20000));
         }
+        // The endpoint is let go for the editor's start tests, the client side first.
+        StartupTests.Close(client);
+        StartupTests.Close(server);
     }
 }
