@@ -23,6 +23,11 @@ namespace UnityEngine
 
         public RenderTexture targetTexture { get; set; }
 
+        // Renders into targetTexture; nothing is drawn here.
+        public void Render()
+        {
+        }
+
         // A perspective view over the whole screen. The ray starts at the camera (the near plane
         // is not modelled) and runs through the pixel's place on the screen.
         public Ray ScreenPointToRay(Vector3 pos)
