@@ -79,15 +79,6 @@ public class PaletteTests
         Frame(to, false);
     }
 
-    static void RunUntil(Func<bool> done)
-    {
-        for (int i = 0; i < 500 && !done(); i++)
-        {
-            EngineLoop.RunFrame();
-            Thread.Sleep(10);
-        }
-        Assert.True(done());
-    }
 
     T[] Made<T>() where T : MonoVisionItem => canvas.GetComponentsInChildren<T>();
 
@@ -210,12 +201,12 @@ public class PaletteTests
         {
             panel.AddressInputField.text = "http://img.example/files/" + bad;
             panel.Download.onClick.Invoke();
-            RunUntil(() => errors.Any(e => e.Contains(bad)));
+            FrameRunner.Until(() => errors.Any(e => e.Contains(bad)));
         }
         Assert.Contains(errors, e => e.StartsWith("HTTP ERROR"));
         panel.AddressInputField.text = "http://img.example/files/photo.png";
         panel.Download.onClick.Invoke();
-        RunUntil(() => Made<MonoVisionImage>().Length == 1);
+        FrameRunner.Until(() => Made<MonoVisionImage>().Length == 1);
         var image = Made<MonoVisionImage>()[0];
         Assert.Equal(Vector3.zero, image.transform.localPosition);
         Assert.Equal(8, VisionApp.assets.GetImage(image.Image.ImageCRC).Get().width);
@@ -247,21 +238,21 @@ public class PaletteTests
         panel.gameObject.SetActive(true);
         Func<string[]> titles = () => panel.GetComponentsInChildren<SkyboxInfoItem>().Select(i => i.Title.text).ToArray();
 
-        RunUntil(() => titles().Length == 2);
+        FrameRunner.Until(() => titles().Length == 2);
         Assert.Equal(new[] { "晴空", "黄昏" }, titles());
         var rows = panel.GetComponentsInChildren<SkyboxInfoItem>();
         filter.NextPage.onClick.Invoke();
-        RunUntil(() => titles().Length == 1);
+        FrameRunner.Until(() => titles().Length == 1);
         Assert.Equal("星夜", titles()[0]);
         Assert.Equal("2/2", filter.PageText.text);
         Assert.Contains(panel.GetComponentInChildren<SkyboxInfoItem>(), rows);
-        RunUntil(() => panel.GetComponentInChildren<SkyboxInfoItem>().Thumbnail.texture);
+        FrameRunner.Until(() => panel.GetComponentInChildren<SkyboxInfoItem>().Thumbnail.texture);
 
         filter.OnDestinateChanged.Invoke("http://www.skyboxes.example/client/resource/vision-skybox?catid=9&page=1&pagesize=2");
-        RunUntil(() => errors.Any(e => e.Contains("catid=9")));
+        FrameRunner.Until(() => errors.Any(e => e.Contains("catid=9")));
         Assert.Equal(new[] { "星夜" }, titles());
         filter.GetComponentsInChildren<Button>().First(b => b.name == "城市").onClick.Invoke();
-        RunUntil(() => titles().SequenceEqual(new[] { "街道" }));
+        FrameRunner.Until(() => titles().SequenceEqual(new[] { "街道" }));
     }
 
     [Fact]

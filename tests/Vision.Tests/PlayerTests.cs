@@ -40,16 +40,6 @@ public class PlayerTests : IDisposable
         Directory.Delete(dir, true);
     }
 
-    static void Run(Func<bool> done)
-    {
-        var until = DateTime.Now.AddSeconds(20);
-        while (!done())
-        {
-            Assert.True(DateTime.Now < until, "timed out");
-            EngineLoop.RunFrame();
-            Thread.Sleep(1);
-        }
-    }
 
     static VisionProject Project(Action<VisionDisplaySetting> setting = null)
     {
@@ -112,7 +102,7 @@ public class PlayerTests : IDisposable
         fonts.Remove(FontManager.DefaultFontName);
         SceneManager.sceneLoaded += PlayerScene;
         new GameObject("launcher").AddComponent<ApplicationLauncher>();
-        Run(() => player && !player.InitialMask.activeSelf);
+        FrameRunner.Until(() => player && !player.InitialMask.activeSelf);
         EngineLoop.RunFrame();
     }
 

@@ -43,16 +43,6 @@ public class ProjectFileTests : IDisposable
         Directory.Delete(dir, true);
     }
 
-    static void Run(Func<bool> done)
-    {
-        var until = DateTime.Now.AddSeconds(20);
-        while (!done())
-        {
-            Assert.True(DateTime.Now < until, "timed out");
-            EngineLoop.RunFrame();
-            Thread.Sleep(2);
-        }
-    }
 
     static string Crc(string png)
     {
@@ -100,7 +90,7 @@ public class ProjectFileTests : IDisposable
     {
         bool? match = null;
         reader.Match(file, b => match = b);
-        Run(() => match.HasValue);
+        FrameRunner.Until(() => match.HasValue);
         return match.Value;
     }
 
@@ -109,7 +99,7 @@ public class ProjectFileTests : IDisposable
         bool finished = false;
         reader.OnFinished = () => finished = true;
         reader.ReadFsvFile(file);
-        Run(() => finished);
+        FrameRunner.Until(() => finished);
     }
 
     [Fact]
@@ -119,7 +109,7 @@ public class ProjectFileTests : IDisposable
         bool finished = false;
         reader.OnFinished = () => finished = true;
         reader.ReadFsvFile(ProjectZip(null));
-        Run(() => message != null);
+        FrameRunner.Until(() => message != null);
         Assert.Equal("无法加载到项目配置文件，请检查项目是否已经损坏", message);
         EngineLoop.RunFrames(3);
         Assert.False(finished);
@@ -206,7 +196,7 @@ public class ProjectFileTests : IDisposable
         Directory.CreateDirectory(LocalResourceManager.Folder);
         File.WriteAllBytes(Path.Combine(LocalResourceManager.Folder, "local.bundle"), Bundle("local", ""));
         CoroutineHelper.PushCoroutine(LocalResourceManager.UpdateResourceInfoDatabaseAsync());
-        Run(() => LocalResourceManager.TryRequestFile("local", out _));
+        FrameRunner.Until(() => LocalResourceManager.TryRequestFile("local", out _));
         VisionApp.ClearBundleCache();
         File.WriteAllBytes(Path.Combine(VisionApp.BundleCacheFolder, Encode("cached")), Bundle("cached", ""));
         VisionApp.ClearTmpFolder();
