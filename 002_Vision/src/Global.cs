@@ -4,6 +4,7 @@ using System.Text;
 using Vision.Config;
 using Vision.Reporter;
 using UnityEngine;
+using System.Security.Cryptography;
 #if UNITY_EDITOR && SnapshotTool
 using Vision.Animate;
 

@@ -1,6 +1,8 @@
 using ProtoBuf;
 using ProtoBuf.Meta;
 using System;
+using ProtoBuf.Serializers;
+using System.Reflection.Emit;
 public class RTSLTypeModel : TypeModel
 {
     protected override object Deserialize(int key, object value, ProtoReader source)

@@ -1,3 +1,4 @@
+using System.CodeDom.Compiler;
 using UnityEngine.Events;
 using Vision.Manager.Compile;
 
