@@ -211,6 +211,25 @@ public class PlayerTests : IDisposable
         Assert.Equal(0.1f, player.Setting.StageTime);
     }
 
+    [Fact]
+    public void AnUnknownModeQuitsWithMinus23()
+    {
+        var original = Environment.GetCommandLineArgs();
+        WriteZip(Project());
+        StartupTests.mono_runtime_set_main_args(2, new[] { "Vision.exe", "mode=bogus" });
+        try
+        {
+            var fonts = (System.Collections.IDictionary)typeof(FontManager).GetField("Fonts", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            fonts.Remove(FontManager.DefaultFontName);
+            new GameObject("launcher").AddComponent<ApplicationLauncher>();
+            Assert.Equal(-23, EngineLoop.RunUntilQuit(600));
+        }
+        finally
+        {
+            StartupTests.mono_runtime_set_main_args(original.Length, original);
+        }
+    }
+
     /// <summary>
     /// The host run as the player in a child process with no display, where a message box logs
     /// its question and gets no answer: the unknown mode's quit (-23) asks first and is refused,

@@ -23,7 +23,7 @@ using Xunit;
 public class StartupTests : IDisposable
 {
     [DllImport("__Internal")]
-    static extern int mono_runtime_set_main_args(int argc, string[] argv);
+    internal static extern int mono_runtime_set_main_args(int argc, string[] argv);
 
     static readonly string[] original = Environment.GetCommandLineArgs();
     static readonly BlockingCollection<string> heard = new BlockingCollection<string>();
