@@ -76,5 +76,6 @@ public class CommandChannelTests
         // The endpoint is let go for the editor's start tests, the client side first.
         StartupTests.Close(client);
         StartupTests.Close(server);
+        StartupTests.WaitForFreeEndpoints();
     }
 }

@@ -69,6 +69,28 @@ public class StartupTests : IDisposable
         }
         Close(companion);
         companion = null;
+        WaitForFreeEndpoints();
+    }
+
+    // Closed sockets let their ports go on NetMQ's own thread; the next start needs them free.
+    internal static void WaitForFreeEndpoints()
+    {
+        foreach (var name in new[] { SZMQ_C2S.Name, SZMQ_S2C.Name })
+        {
+            var port = new Uri(SZMQ_C2S.Address(name)).Port;
+            for (var end = DateTime.Now.AddSeconds(10); ; System.Threading.Thread.Sleep(50))
+            {
+                try
+                {
+                    using (var probe = new System.Net.Sockets.Socket(System.Net.Sockets.SocketType.Stream, System.Net.Sockets.ProtocolType.Tcp))
+                        probe.Bind(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, port));
+                    break;
+                }
+                catch (System.Net.Sockets.SocketException) when (DateTime.Now < end)
+                {
+                }
+            }
+        }
     }
 
     internal static void Close(object channel)
