@@ -80,7 +80,7 @@ class AccountsServer
                 + Element("tel", "") + Element("Type", 0) + Element("Url", "") + Element("userkey", user.ID.ToString("x8"))
                 + "</User>");
         }
-        var encrypted = Rc4(Encoding.UTF8.GetBytes(Rc4Key), Encoding.UTF8.GetBytes(WebUtility.HtmlEncode(reply)));
+        var encrypted = new HinxCor.Security.RC4(Rc4Key).Encrypt(Encoding.UTF8.GetBytes(WebUtility.HtmlEncode(reply)));
         return Convert.ToBase64String(encrypted);
     }
 
@@ -94,31 +94,5 @@ class AccountsServer
         var inner = "<?xml version=\"1.0\" encoding=\"utf-8\"?><Result>" + Element("Status", status)
             + Element("Message", message) + user + "</Result>";
         return "<string>" + SecurityElement.Escape(inner) + "</string>";
-    }
-
-    /// <summary>
-    /// The RC4 stream cipher; the same call encrypts and decrypts.
-    /// </summary>
-    static byte[] Rc4(byte[] key, byte[] data)
-    {
-        var s = new byte[256];
-        for (int i = 0; i < 256; i++)
-        {
-            s[i] = (byte)i;
-        }
-        for (int i = 0, j = 0; i < 256; i++)
-        {
-            j = (j + s[i] + key[i % key.Length]) & 255;
-            var t = s[i]; s[i] = s[j]; s[j] = t;
-        }
-        var output = new byte[data.Length];
-        for (int n = 0, i = 0, j = 0; n < data.Length; n++)
-        {
-            i = (i + 1) & 255;
-            j = (j + s[i]) & 255;
-            var t = s[i]; s[i] = s[j]; s[j] = t;
-            output[n] = (byte)(data[n] ^ s[(s[i] + s[j]) & 255]);
-        }
-        return output;
     }
 }

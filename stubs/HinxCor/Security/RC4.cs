@@ -24,11 +24,11 @@ namespace HinxCor.Security
         /// <summary>Deciphers the bytes and reads them as UTF-8 text.</summary>
         public string Decrypt(byte[] data)
         {
-            return Encoding.UTF8.GetString(Apply(data));
+            return Encoding.UTF8.GetString(Encrypt(data));
         }
 
-        // Enciphering and deciphering are the same: XOR with the key stream.
-        private byte[] Apply(byte[] data)
+        /// <summary>Enciphers the bytes; deciphering is the same XOR with the key stream.</summary>
+        public byte[] Encrypt(byte[] data)
         {
             var s = new byte[256];
             for (int i = 0; i < 256; i++)
