@@ -153,6 +153,7 @@ public class ApplicationLauncher : MonoBehaviour
     void HandlePlayer()
     {
         VisionApp.AppState = ApplicationState.Play;
+        VisionPlayer.isPlayer = true;
     }
     /// <summary>
     /// 处理加载进度

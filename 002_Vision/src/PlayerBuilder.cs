@@ -25,9 +25,7 @@ public class PlayerBuilder : IVisionBuilder
         project.Playbles.ForEach(x => this.RestorePlayable(x));
 
         // 默认加载分支
-        if (project.Data == null || project.Data.Length == 0)
-            yield break;
-        for (int i = 0; i < project.Data.Length; i++)
+        for (int i = 0; project.Data != null && i < project.Data.Length; i++)
         {
             var visionGroupInfo = project.Data[i];
             var MonoCanvas = RestoreCanvas(visionGroupInfo.Canvas);
@@ -194,9 +192,9 @@ public class PlayerBuilder : IVisionBuilder
     private IEnumerator RestoreGroundAsync()
     {
         // The ground is optional; nothing happens when the bundle file is absent.
-        if (File.Exists(".fsv~\\____ground"))
+        if (File.Exists(".fsv~/____ground"))
         {
-            var bundlereq = AssetBundle.LoadFromFileAsync(".fsv~\\____ground");
+            var bundlereq = AssetBundle.LoadFromFileAsync(".fsv~/____ground");
             yield return bundlereq;
             VisionGroundHandler.SetGroundWithBundle(bundlereq.assetBundle);
         }

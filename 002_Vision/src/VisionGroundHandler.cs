@@ -44,7 +44,7 @@ public class VisionGroundHandler : IProjModuleHandle<VisionGround>
 
             // Also writes the bytes to a fixed relative path, which throws if the .fsv~ folder
             // does not exist.
-            File.WriteAllBytes(".fsv~\\____ground", bytes);
+            File.WriteAllBytes(".fsv~/____ground", bytes);
 
             var bdao = AssetBundle.LoadFromMemoryAsync(bytes);
             yield return bdao;

@@ -19,9 +19,10 @@ using Vision.Module;
 public class VisionPlayer : MonoBehaviour
 {
     /// <summary>
-    /// Never assigned, so it stays false and QuitPlay always takes the editor branch.
+    /// Set by the player's launcher; the editor's preview leaves it false, so QuitPlay goes back
+    /// to the editor there.
     /// </summary>
-    public readonly static bool isPlayer;
+    public static bool isPlayer;
     private float FrezzeTimeStep
     {
         // Seconds each viewpoint is held during autoplay; clamped to 0.1–6000 in

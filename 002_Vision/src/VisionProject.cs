@@ -27,6 +27,15 @@ namespace Vision.Module
         public string Models { get; set; }
 
         /// <summary>
+        /// 示例项目的json写在这些名字下 (拼写照json)
+        /// </summary>
+        public string Name { get; set; }
+        public int Position { get; set; }
+        public List<VisionProjectModule> Modules { get; set; }
+        public string CurrenModual { get; set; }
+        public string Location { get; set; }
+
+        /// <summary>
         /// 创建默认的结构引用, json里没有的部分保持这些默认值
         /// </summary>
         public VisionProject()

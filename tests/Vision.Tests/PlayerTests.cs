@@ -7,7 +7,6 @@ using System.Threading;
 using HinxCor.Win32;
 using Ionic.Zip;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using Vision.Manager;
 using Vision.Module;
@@ -34,7 +33,7 @@ public class PlayerTests : IDisposable
     public void Dispose()
     {
         MessageBox.TestAnswer = null;
-        ApplicationLauncherV2.singleton = null;
+        VisionPlayer.isPlayer = false;
         string dir = Environment.CurrentDirectory;
         Environment.CurrentDirectory = cwd;
         Directory.Delete(dir, true);
@@ -54,11 +53,13 @@ public class PlayerTests : IDisposable
         return project;
     }
 
-    static void WriteZip(VisionProject project)
+    static void WriteZip(VisionProject project, string ground = null)
     {
         using (var zip = new ZipFile())
         {
             zip.AddEntry("____config", VisionHelper.ToJson(project), Encoding.UTF8);
+            if (ground != null)
+                zip.AddEntry("____ground", ground, Encoding.UTF8);
             zip.Save("project.fsv");
         }
     }
@@ -116,9 +117,10 @@ public class PlayerTests : IDisposable
     public void PlayerReadsAZipThenAStringProjectFileAndLoadsThePlayerScene()
     {
         VisionProject project = Project();
-        WriteZip(project);
+        WriteZip(project, "AssetBundle ground\nMaterial Grass");
         StartPlayer();
         Assert.Equal(project.Data[2].Canvas.uid, ProjectManagerUtility.Current.Data[2].Canvas.uid);
+        Assert.Equal("Grass", VisionApp.Editor.Data.GroundMeshRenderer.material.name);
         Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
         Assert.Equal(ApplicationState.Play, VisionApp.AppState);
         Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<MonoVisionCanvas>().Length);
@@ -130,10 +132,24 @@ public class PlayerTests : IDisposable
         StartPlayer();
         Assert.Equal(project.Data[1].Canvas.uid, ProjectManagerUtility.Current.Data[1].Canvas.uid);
         Assert.Equal("1/3", player.ProgressText.text);
+
+        // A project with no pages is built too, and the mask goes.
+        EngineLoop.Reset();
+        player = null;
+        WriteZip(new VisionProject { Data = new VisionGroup[0] });
+        StartPlayer();
+    }
+
+    static void Esc()
+    {
+        EngineLoop.SetKey(KeyCode.Escape, true);
+        EngineLoop.RunFrame();
+        EngineLoop.SetKey(KeyCode.Escape, false);
+        EngineLoop.RunFrame();
     }
 
     [Fact]
-    public void PlayerStepsWrapsZoomsFillsTheBarShowsTheAuthorAndEscGoesToTheEditor()
+    public void PlayerStepsWrapsZoomsFillsTheBarShowsTheAuthorAndEscAsksToQuit()
     {
         WriteZip(Project());
         StartPlayer();
@@ -168,13 +184,19 @@ public class PlayerTests : IDisposable
         Frames(1, player.ShowAbout.onClick.Invoke);
         Assert.False(player.AboutPanel.IsOn);
 
-        var launcher = new GameObject("editor launcher");
-        launcher.SetActive(false);
-        ApplicationLauncherV2.singleton = launcher.AddComponent<ApplicationLauncherV2>();
-        ApplicationLauncherV2.singleton.OnLoaderSceneLoaded = new UnityEvent();
-        EngineLoop.SetKey(KeyCode.Escape, true);
-        EngineLoop.RunFrames(2);
-        Assert.Equal(4, SceneManager.GetActiveScene().buildIndex);
+        // Esc asks before the player quits, and the quit asks nothing more; at the end it quits at once.
+        var asked = new System.Collections.Generic.List<string>();
+        MessageBox.TestAnswer = (text, caption, buttons) => { asked.Add(text); return asked.Count == 1 ? DialogResult.No : DialogResult.Yes; };
+        Esc();
+        Assert.False(EngineLoop.HasQuit);
+        Esc();
+        Assert.True(EngineLoop.HasQuit);
+        EngineLoop.Reset();
+        StartPlayer();
+        Frames(1, player.PlayLast.onClick.Invoke);
+        Esc();
+        Assert.True(EngineLoop.HasQuit);
+        Assert.Equal(new[] { "是否结束播放并且退出?", "是否结束播放并且退出?" }, asked);
     }
 
     [Fact]

@@ -23,6 +23,7 @@ public class RestoreProjectTests
             FontManager.Initialize();
         new GameObject("2d root") { tag = "2d" };
         new GameObject("3d root") { tag = "3d" };
+        Directory.CreateDirectory(".fsv~");
     }
 
     static VisionShape Shape(float width, float height)
@@ -99,7 +100,7 @@ public class RestoreProjectTests
         Near(new Vector2(0.6f, 0.6f), image.Rect.sizeDelta);
     }
 
-    const string GroundFile = ".fsv~\\____ground";
+    const string GroundFile = ".fsv~/____ground";
     const string Png = "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg==";
 
     static VisionGroup Group(int index, string crc)

@@ -301,14 +301,22 @@ public class StartupTests : IDisposable
         foreach (var button in buttons)
         {
             scenes.Clear();
+            logs.Clear();
             button.onClick.Invoke();
-            Frames(() => VisionApp.AppState == ApplicationState.Edit);
+            // The empty project and the sample, which has no pages, are restored to the end.
+            Frames(() => VisionApp.AppState == ApplicationState.Edit && logs.Contains("0") && !ProcessDebuger.IsOn);
             Assert.Equal(new[] { 4, 2 }, scenes);
             Assert.Empty(ProjectSaver.SaveLocation);
             Assert.NotNull(ProjectManagerUtility.Current);
             launcher.LoadHomePage();
             Frames(() => VisionApp.AppState == ApplicationState.TmpManage);
         }
+
+        // The sample keeps its own data, and a save writes it back.
+        var sample = ProjectManagerUtility.Current;
+        Assert.Equal("demo1 1 Venture1 demo1/demo1.visionproject", string.Join(" ", sample.Name, sample.Position, sample.CurrenModual, sample.Location));
+        Assert.Equal("CharacterController.js", sample.Modules[0].Files[2].Name);
+        Assert.Contains("\"CurrenModual\":\"Venture1\"", VisionHelper.ToJson(sample));
 
         // A restored project is recorded in the open history only when it has a file.
         int before = History();
