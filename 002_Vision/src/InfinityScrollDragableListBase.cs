@@ -12,7 +12,10 @@ public abstract class InfinityScrollDragableListBase<T> : MonoBehaviour
     float scroll;
     bool downInside;
 
-    public RectTransform rect { get; private set; }
+    /// <summary>
+    /// Read from the transform, so a subclass's Awake need not call the base's.
+    /// </summary>
+    public RectTransform rect => transform as RectTransform;
 
     /// <summary>
     /// Pixels scrolled for each notch of the wheel.
@@ -40,7 +43,6 @@ public abstract class InfinityScrollDragableListBase<T> : MonoBehaviour
 
     protected virtual void Awake()
     {
-        rect = transform as RectTransform;
     }
 
     protected virtual void Start()

@@ -37,8 +37,8 @@ public class MixedPropertiesPanel : EditorPanel<MixedPropertiesPanel>
         if (!visible) return;
         offsetX.SetValue(0f, true);
         offsetY.SetValue(0f, true);
-        Alpha.SetValue(1f, true);
-        AngleZ.SetValue(0f, true);
+        Alpha.SetValue(1f, false);
+        AngleZ.SetValue(0f, false);
 
     }
     void EnummviMethod(Action<MonoVisionItem> method)

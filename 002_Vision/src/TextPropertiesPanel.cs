@@ -585,10 +585,10 @@ public class TextPropertiesPanel : EditorPanel<TextPropertiesPanel>
             textInputField.text = TXT.text;
             string fontname = TXT.font.name;
             SetFontLableText(fontname);
+            Alpha.SetValue(TXT.color.a, true);
             FontColor.Color = TXT.color;
             FontStyle = TXT.fontStyle;
             Alignment = TXT.alignment;
-            Alpha.SetValue(TXT.color.a, true);
             // Converts component spacing back into the size-relative panel unit, e.g. 200 at size
             // 20 gives 0.01.
             charSpacing.SetValue(TXT.characterSpacing / TXT.fontSize / 1000, true);

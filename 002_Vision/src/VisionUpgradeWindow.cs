@@ -1,8 +1,10 @@
+using HinxCor.Win32;
 using UnityEngine;
 
 /// <summary>
 /// The window that offers a newer release; a release offered once is recorded in the local
-/// database and not offered again.
+/// database and not offered again. It asks whether to go to the upgrade page, and closes once
+/// answered.
 /// </summary>
 public static class VisionUpgradeWindow
 {
@@ -14,5 +16,8 @@ public static class VisionUpgradeWindow
         EwbManager.UpgradeWindowInOn = true;
         objectDao.Save(detail.version);
         Debug.Log("Upgrade window: " + detail.version + (detail.forceUpdate ? " (forced)" : ""));
+        if (MessageBox.ShowTopMost("发现新版本 " + detail.version + ", 是否前往更新?", "更新", DefaultButtons.YesNo, DefaultICON.Information) == DialogResult.Yes)
+            HinxCor.Windows.OpenInBrowser(Global.UpgradeUrl);
+        EwbManager.UpgradeWindowInOn = false;
     }
 }

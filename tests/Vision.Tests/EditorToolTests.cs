@@ -102,8 +102,13 @@ public class EditorToolTests
     public void ClicksShiftClicksAndTheBandSelectAndThePanelsFollow()
     {
         var data = VisionApp.Editor.Data;
+        int records = VisionApp.History.Records.Count;
+        // With the page selected, a click on the image lying on it selects the image and records nothing.
+        Click(-6, 3);
+        Assert.Same(canvas, data.CurrentSelect);
         Click(2, 1);
         Assert.Equal(new MonoVisionItem[] { image }, data.SelectedItems);
+        Assert.Equal(records, VisionApp.History.Records.Count);
         Assert.Same(canvas, data.CurrentSelectedCanvas);
         Assert.True(panels.imagePanel.activeSelf && panels.propertiesPanels.activeSelf);
         Holding(KeyCode.LeftShift, () =>
@@ -229,12 +234,17 @@ public class EditorToolTests
         textPanel.gameObject.SetActive(false);
         var text = Place(UnityEngine.Object.Instantiate(VisionResourceUtility.Prefab_Text), -500, 300);
         text.SetVisionText(new VisionText { PlainText = "one", TagText = "one", InputWidth = 0.2f, Font = new VisionFontInfo { FontSize = 0.1f } });
-        Click(-5, 3);
+        // Band-selected, the text shows the hand; a click selects it for typing, again after it
+        // was deselected.
+        Drag(-7, 5, -3, 1, 1);
         Frame(-5, 3, false);
         Assert.Equal(Cur.Hand_Point, cursor.GetCursor());
-        text.EnableInput();
         Vector3 at = text.transform.position;
         Click(at.x, at.y);
+        Click(12, 0);
+        Assert.False(text.IsFieldEditing);
+        Click(at.x, at.y);
+        Frame(at.x, at.y, false);
         Assert.True(text.IsFieldEditing);
         Assert.Equal(Cur.TextInput, cursor.GetCursor());
         Holding(KeyCode.LeftAlt, () => Frame(at.x, at.y, true));

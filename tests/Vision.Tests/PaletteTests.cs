@@ -38,7 +38,7 @@ public class PaletteTests
         canvas.SetVisionCanvas(new VisionCanvas { GroupIndex = 3 });
         canvas.transform.localScale = new Vector3(0.01f, 0.01f, 1);
         VisionApp.Editor.Data.CurrentSelectedCanvas = canvas;
-        Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Error) errors.Add(message); };
+        Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(message); };
     }
 
     static void Set(object target, string field, object value)
@@ -266,5 +266,12 @@ public class PaletteTests
         Assert.Null(sky.material);
         Assert.Null(ProjectManagerUtility.Current.SkyBox);
         Assert.Equal(records + 1, VisionApp.History.Records.Count);
+
+        // The old list, whose Awake skips the base's, runs without throwing.
+        var old = Inactive<SkyboxInfoListManager>();
+        Set(old, "prefab", Child<SkyboxInfoItem>(old));
+        old.gameObject.SetActive(true);
+        EngineLoop.RunFrames(3);
+        Assert.Empty(errors);
     }
 }

@@ -216,8 +216,13 @@ public class PropertiesPanelTests
     {
         var text = Text(0.02f);
         image.Rect.anchoredPosition = new Vector2(1, 1);
+        text.transform.localEulerAngles = new Vector3(0, 0, 30);
+        text.txtComponent.color = new Color(0, 0, 0, 0.5f);
         Select(image, text);
         var panel = Panel<MixedPropertiesPanel>();
+        // Showing the panel changes no item.
+        Assert.Equal(30f, text.transform.localEulerAngles.z, 3);
+        Assert.Equal(0.5f, text.txtComponent.color.a);
         panel.offsetX.SetValue(10, true);
         panel.offsetY.SetValue(5, true);
         panel.width.SetValue(2, true);
@@ -408,6 +413,15 @@ public class PropertiesPanelTests
         Assert.Equal(0.5f, Field<NumberBox>(panel, "ShadowAlpha").Value);
         Assert.Equal(0.8f, Field<NumberBox>(panel, "ShadowDilate").Value, 4);
         Assert.Equal(shadow, text.txtComponent.fontMaterial.GetColor("_UnderlayColor"));
+
+        // Another text selected shows its own alpha and keeps it.
+        panel.Alpha.SetValue(0.25f, true);
+        var other = Text(20f);
+        Select(other);
+        panel.Disable();
+        panel.Enable();
+        Assert.Equal(1f, other.txtComponent.color.a);
+        Assert.Equal(1f, panel.Alpha.Value);
     }
 
     /// <summary>

@@ -57,7 +57,6 @@ public class StartupTests : IDisposable
     public void Dispose()
     {
         MessageBox.TestAnswer = null;
-        EwbManager.UpgradeWindowInOn = false;
         mono_runtime_set_main_args(original.Length, original);
         // The program never closes its channels (its process ends); later starts need the
         // endpoints. The editor's side closes first, so no endpoint's port is left waiting.
@@ -176,6 +175,7 @@ public class StartupTests : IDisposable
         Directory.CreateDirectory(VisionFontCollection.Folder);
         File.Copy("/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf", Path.Combine(VisionFontCollection.Folder, font + ".ttf"), true);
         while (heard.TryTake(out _)) { }
+        MessageBox.TestAnswer = (text, caption, buttons) => { asked.Add(text); return DialogResult.Yes; };
 
         StartToHome();
         var got = Heard("killsu|0");
@@ -190,6 +190,10 @@ public class StartupTests : IDisposable
         Assert.True(File.Exists(Path.Combine(LocalResourceManager.Folder, "ground-grass")));
         Assert.Single(logs, l => l.Contains("meiyan-promotion"));
         Assert.Single(logs, l => l.StartsWith("Upgrade window: 3.1.0"));
+        // Yes opens the upgrade page and closes the window, so the tools work again.
+        Assert.Equal(new[] { "发现新版本 3.1.0, 是否前往更新?" }, asked);
+        Assert.Contains(logs, l => l.EndsWith(Global.UpgradeUrl));
+        Assert.False(EwbManager.UpgradeWindowInOn);
 
         // The same day again: the promotion page stays shut and the release is not offered again.
         Dispose();

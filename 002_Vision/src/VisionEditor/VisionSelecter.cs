@@ -76,6 +76,8 @@ namespace VisionEditor
             });
             OnTextSelected = new Action<MonoVisionText>((txt) =>
             {
+                // Selecting a text lets it take typed input again.
+                txt.EnableInput();
             });
         }
         public void Run()
@@ -289,6 +291,10 @@ namespace VisionEditor
         }
         void OnSelect(MonoVisionItem mvi)
         {
+            if (mvi is MonoVisionText)
+            {
+                OnTextSelected?.Invoke(mvi as MonoVisionText);
+            }
             OnItemSelected?.Invoke(mvi);
         }
         void OnCancelSelect(MonoVisionItem mvi)

@@ -34,12 +34,13 @@ namespace Vision.Editor
         }
 
         /// <summary>
-        /// One frame of editing: the selection is settled first, then the tools act on it.
+        /// One frame of editing: the tools act first, so a release ends their operation before the
+        /// selecter, which waits while a tool operates, takes the click.
         /// </summary>
         public static void Run()
         {
-            VisionApp.Selecter.Run();
             Tools.Run();
+            VisionApp.Selecter.Run();
         }
     }
 }

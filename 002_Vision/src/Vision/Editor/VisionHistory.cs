@@ -48,11 +48,11 @@ namespace Vision.Editor
         }
 
         /// <summary>
-        /// Closes the open record; one in which nothing was recorded is dropped.
+        /// Closes the open record; one in which nothing changed is dropped.
         /// </summary>
         public void EndRecord()
         {
-            if (open != null && open.Count > 0)
+            if (open != null && open.Exists(c => !Equals(c.Before, c.After)))
             {
                 Records.Add(open);
             }
