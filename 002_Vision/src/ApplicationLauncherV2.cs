@@ -604,9 +604,9 @@ public class ApplicationLauncherV2 : MonoBehaviour
     private void HandleProgramArgument()
     {
         string[] args = Environment.GetCommandLineArgs();
-        // The first argument is taken as the IPC port. When it does not parse, the port stays 0
-        // and startup goes on with only a warning.
-        if (int.TryParse(args[0], out int p))
+        // The first argument after the program's own path is taken as the IPC port. When it does
+        // not parse, the port stays 0 and startup goes on with only a warning.
+        if (args.Length > 1 && int.TryParse(args[1], out int p))
             IPCPort = p;
         else UnityEngine.Debug.LogWarning("unable parse ipc server port.");
         Dictionary<string, List<string>> dict = new Dictionary<string, List<string>>();

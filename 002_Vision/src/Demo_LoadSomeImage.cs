@@ -21,7 +21,8 @@ public class demo_LoadSomeImage : MonoBehaviour
     {
         var ofd = new System.Windows.Forms.OpenFileDialog();
         ofd.Filter = "|*.fsv";
-        ofd.ShowDialog();
+        if (ofd.ShowDialog() != System.Windows.Forms.DialogResult.OK)
+            return;
         var s = JsonMapper.ToObject<VisionProject>(File.ReadAllText(ofd.FileName));
         StringFile sf = null;
         if (!string.IsNullOrEmpty(s.Dependence))

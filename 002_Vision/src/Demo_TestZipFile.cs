@@ -39,11 +39,13 @@ public class Demo_TestZipFile : MonoBehaviour
         bool res3;
         try
         {
-            var zipfilename = new Ionic.Zip.ZipFile(fileName);
-            zipfilename.Password = "<zip-password>";
-            if (System.IO.Directory.Exists("_test"))
-                System.IO.Directory.Delete("_test", true);
-            zipfilename.ExtractAll("_test");
+            using (var zipfilename = new Ionic.Zip.ZipFile(fileName))
+            {
+                zipfilename.Password = "<zip-password>";
+                if (System.IO.Directory.Exists("_test"))
+                    System.IO.Directory.Delete("_test", true);
+                zipfilename.ExtractAll("_test");
+            }
             res3 = true;
         }
         catch
@@ -54,7 +56,9 @@ public class Demo_TestZipFile : MonoBehaviour
         textField.text = "wait test result for 4 " + fileName;
 
         // Unlike the other checks, an exception here is not caught.
-        bool res4 = new ICSharpCode.SharpZipLib.Zip.ZipFile(fileName).TestArchive(false);
+        bool res4;
+        using (var sharpZip = new ICSharpCode.SharpZipLib.Zip.ZipFile(fileName))
+            res4 = sharpZip.TestArchive(false);
         textField.text = "wait test result for 5" + fileName;
 
         string c = @"File Name ： {0}

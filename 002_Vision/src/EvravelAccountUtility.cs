@@ -252,11 +252,19 @@ internal static class EvravelAccountUtility
         }
         else
         {
-            var bret = Convert.FromBase64String(getString.Result);
-            var result = GetLoginMessage(HttpUtility.HtmlDecode(new RC4(rcpass).Decrypt(bret)),
-                out var user, out var message);
-            onfinished(result, message, user);
-            SetAccountState(result == 1 ? AccountState.登陆成功 : AccountState.未登录);
+            try
+            {
+                var bret = Convert.FromBase64String(getString.Result);
+                var result = GetLoginMessage(HttpUtility.HtmlDecode(new RC4(rcpass).Decrypt(bret)),
+                    out var user, out var message);
+                onfinished(result, message, user);
+                SetAccountState(result == 1 ? AccountState.登陆成功 : AccountState.未登录);
+            }
+            catch
+            {
+                SetAccountState(AccountState.未登录);
+                onfinished(-1, "无法解析数据,请确认代理或者网络是否通畅", null);
+            }
         }
 
         yield return null;

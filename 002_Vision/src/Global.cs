@@ -76,7 +76,7 @@ static class Global
         }
         else
         {
-            return string.Format("&search={0}", keyword);
+            return string.Format("&search={0}", Uri.EscapeDataString(keyword));
         }
     }
     #endregion

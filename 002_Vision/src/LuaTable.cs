@@ -91,8 +91,8 @@ public class LuaTable<TValue> : IDictionary<int, TValue>
 
     public bool Remove(KeyValuePair<int, TValue> item)
     {
-        // Removes by key alone; the value in the pair is not compared.
-        return data.Remove(item.Key);
+        // Removes only a pair whose key and value both match.
+        return ((ICollection<KeyValuePair<int, TValue>>)data).Remove(item);
     }
 
     public bool TryGetValue(int key, out TValue value)

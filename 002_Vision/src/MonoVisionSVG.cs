@@ -87,7 +87,8 @@ public class MonoVisionSVG : MonoVisionItem
     {
         if (Shape == null) { Debug.LogWarningFormat("{0}的shape对象为空，无法渲染", name); return; }
         // Rebuilds the texture from the SVG XML every call, so each redraw costs a full
-        // rasterisation.
+        // rasterisation; the texture drawn before is destroyed.
+        Destroy(RawImage.texture);
         RawImage.texture = (Texture)SvgUtil.DrawSVG(SvgUtil.ToSVGXML(Shape.svgModule), Shape.Size);
     }
 
@@ -108,6 +109,9 @@ public class MonoVisionSVG : MonoVisionItem
         var SVG = Instantiate(this);
         var ns = SerializeHelper.SerializeClone(Shape);
         SVG.Shape= ns;
+        // The copy draws a texture of its own, so a redraw of either leaves the other's alone.
+        SVG.RawImage.texture = null;
+        SVG.Redraw();
         ns.GenerateUid("svg_shape_");
         return SVG;
     }

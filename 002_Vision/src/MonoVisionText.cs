@@ -77,12 +77,14 @@ public class MonoVisionText : MonoVisionItem
             };
         }set
         {
-            // Applies the snapshot; font size goes first so later height reads use the restored
-            // size.
+            // Applies the snapshot; the text's content and style go first, then the font size, so
+            // later height reads use the restored size.
             if (lockSize) Debug.Log("WRAMING : 尝试设置TIME LINE数据的时候,还锁定着数据");
+            Text = VisionHelper.ToObject<VisionText>(value.TextJson);
+            input.text = Text.TagText;
+            Text.Deploy(input.textComponent);
             txtComponent.fontSize = value.FontSize;
             TextFieldSize = value.Size;
-            Text = VisionHelper.ToObject<VisionText>(value.TextJson);
 
             transform.position = value.Position;
             transform.rotation = value.Rotation;
@@ -337,8 +339,8 @@ public class MonoVisionText : MonoVisionItem
         var mat = txtComponent.fontMaterial;
         if (mat.HasProperty(v))
         {
-            Flush();
             mat.SetColor(v, color);
+            Flush();
         }
     }
 

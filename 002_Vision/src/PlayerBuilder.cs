@@ -72,9 +72,12 @@ public class PlayerBuilder : IVisionBuilder
         var prefab = VisionHelper.GetObject(info.ObjectInfo);
         if (prefab == null)
         {
-            // Clearing the thumbnail keeps the logged JSON short when the object cannot be loaded.
+            // Clearing the thumbnail keeps the logged JSON short when the object cannot be loaded;
+            // the project's data gets it back after.
+            var thumbnail = info.ObjectInfo.Thumbnail;
             info.ObjectInfo.Thumbnail = string.Empty;
             Debug.LogError("Unable to load object." + VisionHelper.ToJson(info));
+            info.ObjectInfo.Thumbnail = thumbnail;
             return null;
         }
         var playable = GameObject.Instantiate(prefab, VisionApp.Editor.Data.D3Root).AddComponent<MonoVisionPlayable>();
@@ -150,7 +153,10 @@ public class PlayerBuilder : IVisionBuilder
     {
         // Synchronous variant: restores only images and texts, not shapes, playables or ground.
         if (project.Data == null || project.Data.Length == 0)
+        {
+            onfinished?.Invoke(true, "0");
             return;
+        }
         Action<VisionGroup, MonoVisionCanvas> DoAftercanvasOpreation = (visionGroup, parent) =>
         {
             var temp = new List<VisionItem>();
@@ -175,6 +181,7 @@ public class PlayerBuilder : IVisionBuilder
             var MonoCanvas = RestoreCanvas(visionGroupInfo.Canvas);
             DoAftercanvasOpreation(visionGroupInfo, MonoCanvas);
         }
+        onfinished?.Invoke(true, "0");
     }
 
     public void RestoreGroud(VisionGround ground)

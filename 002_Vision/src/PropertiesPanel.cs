@@ -26,6 +26,7 @@ public class PropertiesPanelContainer : IPropertiesContainer, IEnumerator<IPrope
     public PropertiesPanelContainer()
     {
         m_Dats = new List<IProperty>();
+        m_CurrentPosition = -1;
     }
     public IEnumerator<IProperty> GetEnumerator()
     {
@@ -34,7 +35,7 @@ public class PropertiesPanelContainer : IPropertiesContainer, IEnumerator<IPrope
 
     protected int m_CurrentPosition { get; set; }
     /// <summary>
-    /// A negative position is clamped to 0 when read.
+    /// Starts before the first item, as after Reset. A negative position is clamped to 0 when read.
     /// </summary>
     public int CurrentPosition { get {
             if (m_CurrentPosition < 0)
@@ -47,7 +48,7 @@ public class PropertiesPanelContainer : IPropertiesContainer, IEnumerator<IPrope
     }
     /// <summary>
     /// Moves forward first and then returns the item, so the first call after Reset returns index
-    /// 1, not 0. Returns null once the list is used up.
+    /// 0. Returns null once the list is used up.
     /// </summary>
     public IProperty DrawNext()
     {
@@ -85,8 +86,8 @@ public class PropertiesPanelContainer : IPropertiesContainer, IEnumerator<IPrope
 
     public void Reset()
     {
-        // Sets the position to 0, not -1, so item 0 is never reached through MoveNext.
-        m_CurrentPosition = 0;
+        // Sets the position before the first item, so MoveNext reaches item 0 first.
+        m_CurrentPosition = -1;
     }
     /// <summary>
     /// return the properties added

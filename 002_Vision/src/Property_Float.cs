@@ -11,7 +11,7 @@ public class Property_Float : IProperty<float>
     public Action<float> OnValueChanged { get; set; }
     public int Height { get => 25; }
     public int Location { get; set; }
-    public string PropertyType { get => "string"; }
+    public string PropertyType { get => "float"; }
 
     public void Create(RectTransform parent)
     {

@@ -24,6 +24,10 @@ public class StringFSVReader : IFsvReader
     public Action<string> OnLog { set; get; }
 
     private void _nod() { }
+    /// <summary>
+    /// Set when the project file cannot be read; the read then ends after OnError.
+    /// </summary>
+    private bool readFailed;
 
     public StringFSVReader()
     {
@@ -44,6 +48,8 @@ public class StringFSVReader : IFsvReader
         yield return null;
         OnLog("开始提取相关项目资源");
         yield return GetJson(fileName);
+        if (readFailed)
+            yield break;
         yield return DeCompressStringFiles();
         OnFinished?.Invoke();
     }
@@ -136,14 +142,17 @@ public class StringFSVReader : IFsvReader
         {
             yield return new WaitForEndOfFrame();
         }
-        // Every state is ignored; a faulted read throws when Result is read below.
+        // A faulted read is reported through OnError and ends the read; other states go on.
         switch (jsontsk.State())
         {
             case TaskState.Null: break;
             case TaskState.Continue: break;
             case TaskState.Canceled: break;
             case TaskState.Completed: break;
-            case TaskState.Faulted: break;
+            case TaskState.Faulted:
+                readFailed = true;
+                OnError();
+                yield break;
         }
         OnLog("解析项目数据中...");
 

@@ -28,7 +28,7 @@ public class VirtualTransform
             Rotation = origin.rotation,
             LocalEulerAngles = origin.localEulerAngles,
             LocalPosition = origin.localPosition,
-            LocalScale = Vector3.one
+            LocalScale = origin.localScale
         };
     }
 }

@@ -414,6 +414,9 @@ public class VisionPlayer : MonoBehaviour
         var builder = new PlayerBuilder();
         // 处理播放设定
         LoadSceneSettings();
+        // Without a project the settings have already scheduled the quit; there is nothing to build.
+        if (ProjectManagerUtility.Current == null)
+            return;
         // Completion is only signalled by the callback; buildSceneFinished gates Update and the
         // init coroutine.
         builder.AsyncRestoreVisionProject(ProjectManagerUtility.Current, (finished, exitlog) =>
@@ -510,6 +513,7 @@ public class VisionPlayer : MonoBehaviour
 public class CameraDisplayerBridge : MonoBehaviour
 {
     public Camera rendererCamera;
+    private RenderTexture tempRenderTexture;
 
     // Start is called before the first frame update
     void Start()
@@ -517,8 +521,8 @@ public class CameraDisplayerBridge : MonoBehaviour
         var w = Screen.width;
         // 50 pixels of height are left for the UI bar below the view.
         var h = Screen.height - 50;
-        // 8 is the depth buffer bit count; the temporary texture is never released here.
-        var tempRenderTexture = RenderTexture.GetTemporary(new RenderTextureDescriptor(w, h, RenderTextureFormat.ARGB32, 8));
+        // 8 is the depth buffer bit count; the temporary texture is released when the bridge goes.
+        tempRenderTexture = RenderTexture.GetTemporary(new RenderTextureDescriptor(w, h, RenderTextureFormat.ARGB32, 8));
         GetComponent<RawImage>().texture = tempRenderTexture; // 设定canvas 图片
         rendererCamera.targetTexture = tempRenderTexture;
     }
@@ -526,6 +530,11 @@ public class CameraDisplayerBridge : MonoBehaviour
     internal void SetCineCam(bool v)
     {
         rendererCamera.gameObject.SetActive(v);
+    }
+
+    private void OnDestroy()
+    {
+        RenderTexture.ReleaseTemporary(tempRenderTexture);
     }
 }
 /// <summary>

@@ -89,10 +89,12 @@ public class AccountTests
     }
 
     [Theory]
-    [InlineData(false)]
-    [InlineData(true)]
-    public void NoServerOrAnUnreadableReplyGivesTheParseMessage(bool unreadable)
+    [InlineData(null)]
+    [InlineData("abcd")]
+    [InlineData("<x/>")]
+    public void NoServerOrAnUnreadableReplyGivesTheParseMessage(string reply)
     {
+        bool unreadable = reply != null;
         var port = WebStandInFixture.FreePort();
         var garbage = new HttpListener();
         if (unreadable)
@@ -104,7 +106,7 @@ public class AccountTests
                 while (true)
                 {
                     var context = garbage.GetContext();
-                    context.Response.OutputStream.Write(Encoding.ASCII.GetBytes("abcd"), 0, 4);
+                    context.Response.OutputStream.Write(Encoding.ASCII.GetBytes(reply), 0, reply.Length);
                     context.Response.Close();
                 }
             });

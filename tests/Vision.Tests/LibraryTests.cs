@@ -79,9 +79,10 @@ public class LibraryTests
     }
 
     [Fact]
-    public void PropertySheetDrawsFromTheSecondRowAndLaysOutDownwards()
+    public void PropertySheetDrawsEveryRowAndLaysOutDownwards()
     {
         var panel = new PropertiesPanel { new Row { Height = 25 }, new Row { Height = 10 }, new Row { Height = 4 } };
+        Assert.Same(panel[0], panel.DrawNext());
         Assert.Same(panel[1], panel.DrawNext());
         Assert.Same(panel[2], panel.DrawNext());
         Assert.Null(panel.DrawNext());

@@ -159,6 +159,14 @@ public class ProjectFileTests : IDisposable
         Assert.False(Match(new StringFSVReader(), file));
         EngineLoop.RunFrame();
         Assert.NotNull(error);
+
+        // A project file that cannot be read is reported, and the read does not finish.
+        bool failed = false, finished = false;
+        var reader = new StringFSVReader { OnError = () => failed = true, OnFinished = () => finished = true };
+        reader.ReadFsvFile(Path.GetFullPath("missing.fsv"));
+        FrameRunner.Until(() => failed);
+        EngineLoop.RunFrames(3);
+        Assert.False(finished);
     }
 
     [Fact]

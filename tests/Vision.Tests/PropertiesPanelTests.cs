@@ -329,6 +329,9 @@ public class PropertiesPanelTests
         var change = VisionApp.History.Records.Last().Single();
         Assert.DoesNotContain("T_Pick", ((TimeLineData_txt)change.Before).TextJson);
         Assert.Contains("T_Pick", ((TimeLineData_txt)change.After).TextJson);
+        // The snapshot before the choice brings the text's own font back.
+        text.TimeLineData = (TimeLineData_txt)change.Before;
+        Assert.NotEqual("T_Pick", text.txtComponent.font.name);
     }
 
     /// <summary>

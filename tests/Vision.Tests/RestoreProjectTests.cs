@@ -52,6 +52,13 @@ public class RestoreProjectTests
         Assert.NotEqual(svg.GetUid(), copy.GetUid());
         copy.Shape.Size = new Vector3(1, 1, 0);
         Assert.Equal(new Vector3(300, 100, 0), svg.Shape.Size);
+
+        // A redraw lets the texture drawn before go, and leaves the copy's own texture alone.
+        Texture before = svg.RawImage.texture;
+        svg.ReDraw();
+        EngineLoop.RunFrame();
+        Assert.True(before == null);
+        Assert.True(copy.RawImage.texture != null);
     }
 
     [Fact]

@@ -206,7 +206,7 @@ public class StartupTests : IDisposable
     [Fact]
     public void NoModeEndsWithMinus22AndAnUnknownModeWithMinus23()
     {
-        foreach (var run in new[] { (args: new string[0], code: -22), (args: new[] { "mode=fast" }, code: -23) })
+        foreach (var run in new[] { (args: new[] { "5555" }, code: -22), (args: new[] { "mode=fast" }, code: -23) })
         {
             Fresh();
             var launcher = Launch(run.args);
@@ -214,6 +214,8 @@ public class StartupTests : IDisposable
             Assert.True(EngineLoop.HasQuit);
             Assert.Equal(run.code, EngineLoop.ExitCode);
         }
+        // The port is the first argument after the program's path.
+        Assert.Equal(5555, ApplicationLauncherV2.IPCPort);
     }
 
     [Fact]

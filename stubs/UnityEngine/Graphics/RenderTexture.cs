@@ -13,5 +13,10 @@ namespace UnityEngine
         {
             return new RenderTexture(desc);
         }
+
+        // Nothing is drawn, so there is nothing to give back.
+        public static void ReleaseTemporary(RenderTexture temp)
+        {
+        }
     }
 }
