@@ -26,7 +26,7 @@ public class PropertiesPanelContainer : IPropertiesContainer, IEnumerator<IPrope
     public PropertiesPanelContainer()
     {
         m_Dats = new List<IProperty>();
-        m_CurrentPosition = -1;
+        Reset();
     }
     public IEnumerator<IProperty> GetEnumerator()
     {

@@ -94,10 +94,9 @@ public class AccountTests
     [InlineData("<x/>")]
     public void NoServerOrAnUnreadableReplyGivesTheParseMessage(string reply)
     {
-        bool unreadable = reply != null;
         var port = WebStandInFixture.FreePort();
         var garbage = new HttpListener();
-        if (unreadable)
+        if (reply != null)
         {
             garbage.Prefixes.Add("http://*:" + port + "/");
             garbage.Start();
