@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The camera roam mode of the editor (job E19), in a scene holding the editor camera, the roam
+/// The camera roam mode of the editor, in a scene holding the editor camera, the roam
 /// hint panel, the runtime editor panel and the editing mask.
 /// </summary>
 public class CameraRoamTests

@@ -10,7 +10,7 @@ using Xunit;
 using Cur = CustomCursorHelper.CursorType;
 
 /// <summary>
-/// Selection (job E8) and the transform tools with their cursor (job E9), in a scene that holds
+/// Selection and the transform tools with their cursor, in a scene that holds
 /// what the editor scene would, with the editor run each frame as the launcher runs it. Canvas
 /// units are a hundredth of the world's; an item's size is a thousandth of its canvas units.
 /// </summary>

@@ -11,7 +11,7 @@ using Vision.Module;
 using Xunit;
 
 /// <summary>
-/// The library pieces of job E21.
+/// The library pieces and small helpers.
 /// </summary>
 public class LibraryTests
 {

@@ -14,7 +14,7 @@ using Color = UnityEngine.Color;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// The palettes (jobs E13-E16): shapes, text presets, images and skyboxes, dragged with the
+/// The palettes: shapes, text presets, images and skyboxes, dragged with the
 /// engine's input onto the selected canvas, which stands at the world's origin in front of the
 /// camera, so the middle of the screen is its centre. The side area is right of x 1660.
 /// </summary>

@@ -13,7 +13,7 @@ using Vision.Module;
 using Xunit;
 
 /// <summary>
-/// The player program (jobs P1, P2): the host's launcher object reads project.fsv from the
+/// The player program: the host's launcher object reads project.fsv from the
 /// working folder, a new temp folder; the player scene, when it loads, gets what it holds: the
 /// camera, the editor roots and the player with its buttons.
 /// </summary>

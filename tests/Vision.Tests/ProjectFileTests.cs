@@ -13,7 +13,7 @@ using VisionManager.Assets.Image;
 using Xunit;
 
 /// <summary>
-/// Opening (job E5) and saving (job E6) project files. The working folder is a new temp folder,
+/// Opening and saving project files. The working folder is a new temp folder,
 /// so the project temp, bundle cache and local resource folders lie in it.
 /// </summary>
 public class ProjectFileTests : IDisposable

@@ -9,7 +9,7 @@ using Vision.Module;
 using Xunit;
 
 /// <summary>
-/// The properties panels (jobs E10-E13) and the float row of the property sheet (E21). Each panel
+/// The properties panels and the float row of the property sheet. Each panel
 /// is built as its scene holds it, and the selection is made through the editor data.
 /// </summary>
 public class PropertiesPanelTests

@@ -11,7 +11,7 @@ using Vision.Unity;
 using Xunit;
 
 /// <summary>
-/// Scene items and restoring a project (job E7), in a scene that holds what the editor scene
+/// Scene items and restoring a project, in a scene that holds what the editor scene
 /// would: the tagged 2-D and 3-D roots.
 /// </summary>
 public class RestoreProjectTests

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The small behaviours of job E20, each on an object as a scene would hold it.
+/// The small behaviours, each on an object as a scene would hold it.
 /// </summary>
 public class SmallBehaviourTests
 {

@@ -15,7 +15,7 @@ using Vision.Module;
 using Xunit;
 
 /// <summary>
-/// The editor's start, quit rules and scene navigation (jobs E1 to E4). The launcher reads the
+/// The editor's start, quit rules and scene navigation. The launcher reads the
 /// command line itself, so a test sets the runtime's own arguments first. Quitting kills the
 /// process by design, so the launcher's quitting handler is taken off here.
 /// </summary>
