@@ -56,7 +56,7 @@ public class ApplicationLauncher : MonoBehaviour
     /// <summary>
     /// 启动前处理
     /// </summary>
-    void  PrestartAtion()
+    void  PrestartAction()
     {
         // Arguments are parsed before the loading scene so TargetFrameRate is already set when
         // Update applies it.
@@ -77,7 +77,7 @@ public class ApplicationLauncher : MonoBehaviour
         CoroutineHelper.DoInLater(() => {
             CoroutineHelper.DoInLater(() =>
             {
-                PrestartAtion();
+                PrestartAction();
             }, 0.05f);
         }, 0.05f);
     }
@@ -88,9 +88,8 @@ public class ApplicationLauncher : MonoBehaviour
     /// <param name="arg1"></param>
     private void SceneManager_sceneLoaded(Scene arg0, LoadSceneMode arg1)
     {
-        int index = arg0.buildIndex;
         // Build index 1 is the player scene and 2 is the loading scene; other indices are ignored.
-        switch (index)
+        switch (arg0.buildIndex)
         {
             case 1: HandlePlayer();break;
             case 2: HandleLoadingProgress();break;
@@ -169,9 +168,9 @@ public class ApplicationLauncher : MonoBehaviour
                 r = item;
         }
         Screen.SetResolution(r.width, r.height, true);
-        CoroutineHelper.DoInLater(PerloadFunction, 0.25f);
+        CoroutineHelper.DoInLater(PreloadFunction, 0.25f);
     }
-    void PerloadFunction()
+    void PreloadFunction()
     {
         CoroutineHelper.PushCoroutine(AsyncLoadFsvFileAndReloadPreviewer());
     }
@@ -183,10 +182,10 @@ public class ApplicationLauncher : MonoBehaviour
         // Relative path, resolved against the process working directory.
         string defaultFileName = "project.fsv";
         FileInfo finfo = new FileInfo(defaultFileName);
-        bool isNewProejctFile = false;
+        bool isNewProjectFile = false;
         bool matchFinished = false;
         zip.Match(finfo.FullName, s => { 
-            isNewProejctFile = s;
+            isNewProjectFile = s;
             matchFinished = true;
         });
         TransferLoger.SetLog("文件校验中...");
@@ -195,31 +194,31 @@ public class ApplicationLauncher : MonoBehaviour
         {
             yield return new WaitForEndOfFrame();
         }
-        if(!isNewProejctFile)
-           isNewProejctFile = Ionic.Zip.ZipFile.IsZipFile(finfo.FullName);
+        if(!isNewProjectFile)
+           isNewProjectFile = Ionic.Zip.ZipFile.IsZipFile(finfo.FullName);
         //目标是一个压缩包
-        if (isNewProejctFile)
+        if (isNewProjectFile)
         {
-            yield return HandleZipReader(zip, finfo.FullName);
+            yield return HandleReader(zip, finfo.FullName);
             AsyncLoadPlayer();
         }
         else
         {
             Debug.LogWarning(finfo.FullName + " Not an zip file.");
-            IFsvReader StringReader = new StringFSVReader();
+            IFsvReader textReader = new StringFSVReader();
             // Flags are reset because the same locals are reused for the second check.
             matchFinished = false;
-            isNewProejctFile = false;
+            isNewProjectFile = false;
 
-            StringReader.Match(finfo.FullName, b => { isNewProejctFile = b; matchFinished = true; });
+            textReader.Match(finfo.FullName, b => { isNewProjectFile = b; matchFinished = true; });
             while (!matchFinished)
             {
                 yield return new WaitForEndOfFrame();
             }
 
-            if (isNewProejctFile)
+            if (isNewProjectFile)
             {
-                yield return HandleZipReader(StringReader, finfo.FullName);
+                yield return HandleReader(textReader, finfo.FullName);
                 AsyncLoadPlayer();
             }
             else
@@ -232,13 +231,13 @@ public class ApplicationLauncher : MonoBehaviour
         }
     }
 
-    private IEnumerator HandleZipReader(IFsvReader zip, string fileName)
+    private IEnumerator HandleReader(IFsvReader reader, string fileName)
     {
         bool finishedHandle = false;
         // Overwrites any OnFinished set earlier on the reader; the coroutine ends only when the
         // reader reports completion.
-        zip.OnFinished = () => finishedHandle = true;
-        zip.ReadFsvFile(fileName);
+        reader.OnFinished = () => finishedHandle = true;
+        reader.ReadFsvFile(fileName);
         while (!finishedHandle)
         {
             yield return new WaitForEndOfFrame();
@@ -248,9 +247,8 @@ public class ApplicationLauncher : MonoBehaviour
 
     void QuitApp()
     {
-        var currentProcess = System.Diagnostics.Process.GetCurrentProcess();
         // Kill skips Unity's normal quit path and all shutdown handlers.
-        currentProcess?.Kill();// 不管关闭失败与否，直接结束进程完事
+        System.Diagnostics.Process.GetCurrentProcess()?.Kill();// 不管关闭失败与否，直接结束进程完事
     }
     /// <summary>
     /// 关闭时处理

@@ -60,7 +60,7 @@ public class ApplicationLauncherV2 : MonoBehaviour
     #region 单例化处理
     private void Awake()
     {
-        INIT_CLOBAL_STATIC_SETTING();
+        INIT_GLOBAL_STATIC_SETTING();
 
         singleton = this;
         DontDestroyOnLoad(gameObject);
@@ -74,7 +74,7 @@ public class ApplicationLauncherV2 : MonoBehaviour
         AsyncIO.ForceDotNet.Force();
     }
 
-    private void INIT_CLOBAL_STATIC_SETTING()
+    private void INIT_GLOBAL_STATIC_SETTING()
     {
         Ionic.Zip.ZipFile.DefaultEncoding = Encoding.UTF8;
     }
@@ -198,7 +198,7 @@ public class ApplicationLauncherV2 : MonoBehaviour
         VisionApp.assets.ReadLocalTextPresets();
 
         yield return new WaitForEndOfFrame();
-        VisionManagerUtility.Init((error, msh) => { UnityEngine.Debug.Log(msh); });
+        VisionManagerUtility.Init((error, msg) => { UnityEngine.Debug.Log(msg); });
 
         ProjectManagerUtility.INIT((finished, error, log) =>
         {
@@ -213,8 +213,7 @@ public class ApplicationLauncherV2 : MonoBehaviour
         FontManager.Initialize();
         if (BuildInAsset)
         {
-            Action action = () => { UnityEngine.Debug.Log("Register buildin assets finished."); };
-            yield return BuildInAsset.RegisterFontToSystem(action);
+            yield return BuildInAsset.RegisterFontToSystem(() => { UnityEngine.Debug.Log("Register buildin assets finished."); });
         }
 
         // UpdateLocalFontFilesAsync reports completion through a callback, so the flag is polled
@@ -391,7 +390,7 @@ public class ApplicationLauncherV2 : MonoBehaviour
         CheckShowAdsIn2s();
     }
 
-    private static void CheckProgrammaUpgradeIn3s()
+    private static void CheckProgramUpgrade()
     {
         VersionInfo.CheckUpgrade(OnloadLatestProgramInfo, OnNetErr);
     }
@@ -400,16 +399,16 @@ public class ApplicationLauncherV2 : MonoBehaviour
     /// The upgrade window opens only for a newer version that has no stored record with the same
     /// toInt value, and that is either a release or marked as forced.
     /// </summary>
-    private static void OnloadLatestProgramInfo(VersionInfo.VersionDetail obj)
+    private static void OnloadLatestProgramInfo(VersionInfo.VersionDetail detail)
     {
-        VisionEditorVersion ver = obj.version;
+        VisionEditorVersion ver = detail.version;
         if (ver > VisionApp.Version)
         {
             List<VisionEditorVersion> vers = objectDao.Get<VisionEditorVersion>();
             VisionEditorVersion find = vers.Find(v => v.toInt() == ver.toInt());
             if (find is null)
-                if (ver.Mark == VersionMark.Release || obj.forceUpdate)
-                    VisionUpgradeWindow.SetOn(obj);
+                if (ver.Mark == VersionMark.Release || detail.forceUpdate)
+                    VisionUpgradeWindow.SetOn(detail);
         }
     }
 
@@ -425,11 +424,11 @@ public class ApplicationLauncherV2 : MonoBehaviour
     /// </summary>
     private static void CheckShowAdsIn2s()
     {
-        string wife = "*" + DateTime.Now.DayOfYear.ToString();
+        string dayMarker = "*" + DateTime.Now.DayOfYear.ToString();
         string key_lastRun = "runlastday";
-        if (!SQLDAO.TryReadconfig(key_lastRun, out string lastRun) || !lastRun.Equals(wife))
+        if (!SQLDAO.TryReadconfig(key_lastRun, out string lastRun) || !lastRun.Equals(dayMarker))
         {
-            SQLDAO.WriteConfig(key_lastRun, wife, true);
+            SQLDAO.WriteConfig(key_lastRun, dayMarker, true);
             CoroutineHelper.DoInLater(() =>
             {
                 EwbManager.OpenAdsPage();
@@ -448,7 +447,7 @@ public class ApplicationLauncherV2 : MonoBehaviour
             {
 
             });
-            CheckProgrammaUpgradeIn3s();
+            CheckProgramUpgrade();
         }, 1f);
     }
 
@@ -466,10 +465,10 @@ public class ApplicationLauncherV2 : MonoBehaviour
         public int Compare(VisionTextPreset x, VisionTextPreset y)
         {
             bool xcn = x.Font.GetFont().CN_Support;
-            bool ync = y.Font.GetFont().CN_Support;
-            if (xcn && !ync)
+            bool ycn = y.Font.GetFont().CN_Support;
+            if (xcn && !ycn)
                 return -1 * inR;
-            else if (!xcn & ync)
+            else if (!xcn & ycn)
                 return inR;
             else return 0;
         }
@@ -536,7 +535,7 @@ public class ApplicationLauncherV2 : MonoBehaviour
             return true;
         if (VisionApp.AppState == ApplicationState.Edit)
             return CheckVisionEditor();
-        return CheckIfEditor();
+        return ConfirmQuit();
     }
 
     private bool CheckVisionEditor()
@@ -553,17 +552,16 @@ public class ApplicationLauncherV2 : MonoBehaviour
                 case DialogResult.No:
                     return true;
                 case DialogResult.Yes:
-                    bool accept = VisionApp.Editor.QuitSaveProject();
-                    return accept;
+                    return VisionApp.Editor.QuitSaveProject();
                 default:
                     UnityEngine.Debug.LogError("退出检测的时候返回了错误的结果：" + dlg);
                     return true;
             }
         }
-        return CheckIfEditor();
+        return ConfirmQuit();
     }
 
-    private bool CheckIfEditor()
+    private bool ConfirmQuit()
     {
         bool accept = HinxCor.Win32.MessageBox.ShowTopMost("是否退出程序", "退出程序", DefaultButtons.YesNo, DefaultICON.Question) == DialogResult.Yes;
         if (accept)

@@ -16,11 +16,11 @@ public class AuthorAboutPanel : VisionPanel<AuthorAboutPanel>
 
     protected override void Start()
     {
-        StartCoroutine(WaitProjectAndInitializeAurhorInfo());
+        StartCoroutine(WaitProjectAndInitializeAuthorInfo());
         Close?.onClick.AddListener( ()=> { SetOff(); });
     }
 
-    private IEnumerator WaitProjectAndInitializeAurhorInfo()
+    private IEnumerator WaitProjectAndInitializeAuthorInfo()
     {
         // Waits one frame so other Start methods can run before the project is polled.
         yield return null;

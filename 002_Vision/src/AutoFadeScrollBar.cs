@@ -7,13 +7,13 @@ using UnityEngine.UI;
 [RequireComponent(typeof(Scrollbar), typeof(CanvasGroup))]
 public class AutoFadeScrollBar : MonoBehaviour
 {
-    CanvasGroup _alpha_data;
+    CanvasGroup _canvasGroup;
 
     /// <summary>
     /// Fetches the CanvasGroup lazily and caches it, because a lambda can run before Awake
     /// finishes.
     /// </summary>
-    CanvasGroup alpha => _alpha_data = _alpha_data ? _alpha_data : GetComponent<CanvasGroup>(); 
+    CanvasGroup canvasGroup => _canvasGroup = _canvasGroup ? _canvasGroup : GetComponent<CanvasGroup>(); 
 
 
     private Scrollbar slider;
@@ -24,20 +24,20 @@ public class AutoFadeScrollBar : MonoBehaviour
         {
             // The scrollbar is hidden when the handle fills at least 99% of the track, meaning
             // there is nothing to scroll.
-            alpha.alpha = (slider.size >= 0.99f) ? 0 : 1;
+            canvasGroup.alpha = (slider.size >= 0.99f) ? 0 : 1;
         });
         // The visibility is checked again at the end of the frame and after 0.15 s, because the
         // size is only correct after layout. A value change alone would miss the first layout.
         CoroutineHelper.DoInLater(() =>
         {
-            alpha.alpha = (slider.size >= 0.99f) ? 0 : 1;
+            canvasGroup.alpha = (slider.size >= 0.99f) ? 0 : 1;
         }, 0.15f);
         CoroutineHelper.PushCoroutine(CheckScrollBarIsVisible());
 
     }
     IEnumerator CheckScrollBarIsVisible() {
         yield return new WaitForEndOfFrame();
-        alpha.alpha = (slider.size >= 0.99f) ? 0 : 1;
+        canvasGroup.alpha = (slider.size >= 0.99f) ? 0 : 1;
 
     }
 

@@ -98,7 +98,7 @@ public class CameraRoamMode : MonoBehaviour, ICursorStateDriver
                 CustomCursor.Show();
                 EditorPanel<RoamingModePanel>.instance.Disable();
                 EditorPanel<VisionRuntimeEditor>.instance.RecalculateOribitPosition();
-                OnShutdownRomingMode();
+                OnShutdownRoamingMode();
 
             }
         }
@@ -113,7 +113,7 @@ public class CameraRoamMode : MonoBehaviour, ICursorStateDriver
 
     }
 
-    private void OnShutdownRomingMode()
+    private void OnShutdownRoamingMode()
     {
         Debug.Log("关闭漫游模式");
         EditorPanel<VisionRuntimeEditor>.instance.Editor.Tools.Current = (RuntimeTool)lastMode;

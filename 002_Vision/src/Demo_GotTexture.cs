@@ -15,6 +15,6 @@ public class Demo_GotTexture : MonoBehaviour
     private void Update()
     {
         // Requests a new 140x90 capture every frame and shows the latest result.
-        Helper.CaptureScreen(cam, new Vector2Int(140,90), tend => { t.texture = tend; });
+        Helper.CaptureScreen(cam, new Vector2Int(140,90), texture => { t.texture = texture; });
     }
 }

@@ -39,12 +39,12 @@ public class Demo_TestZipFile : MonoBehaviour
         bool res3;
         try
         {
-            using (var zipfilename = new Ionic.Zip.ZipFile(fileName))
+            using (var zip = new Ionic.Zip.ZipFile(fileName))
             {
-                zipfilename.Password = "<zip-password>";
+                zip.Password = "<zip-password>";
                 if (System.IO.Directory.Exists("_test"))
                     System.IO.Directory.Delete("_test", true);
-                zipfilename.ExtractAll("_test");
+                zip.ExtractAll("_test");
             }
             res3 = true;
         }

@@ -43,7 +43,7 @@ public class EditorTools
             VisionCursor.Axis = OperateAxis.Center;
             return;
         }
-        CulculateOperateType();
+        CalculateOperateType();
         if (UserInputUtility.GetDown(0))
         {
             // A drag that begins outside the edit area is ignored until release.
@@ -86,7 +86,7 @@ public class EditorTools
         VisionCursor.Axis = OperateAxis;
     }
 
-    private void CulculateOperateType()
+    private void CalculateOperateType()
     {
         if (!Vision2DEditorDisplayer.Drawable)
         {

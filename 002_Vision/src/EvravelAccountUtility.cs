@@ -196,10 +196,10 @@ internal static class EvravelAccountUtility
                 resxml.LoadXml(resdoc);
                 var main = resxml.LastChild;
 
-                var loginResult = int.Parse(main["Status"].InnerText);
+                var registerResult = int.Parse(main["Status"].InnerText);
                 var ServerMessage = main["Message"].InnerText;
 
-                onfinished(loginResult, ServerMessage);
+                onfinished(registerResult, ServerMessage);
 
                 SetAccount(umail, passwd);
             }
@@ -227,13 +227,13 @@ internal static class EvravelAccountUtility
     {
         SetAccountState(AccountState.未登录);
         SetAccount(umail, passwd);
-        var loginres = GetLoginRequest();
-        loginres.AddParameter("platform", "client");
+        var loginreq = GetLoginRequest();
+        loginreq.AddParameter("platform", "client");
 
-        loginres.AddParameter("umail", umail);
-        loginres.AddParameter("upass", passwd);
+        loginreq.AddParameter("umail", umail);
+        loginreq.AddParameter("upass", passwd);
         SetAccountState(AccountState.登陆中);
-        var getString = Task.Run(() => client.Execute(loginres).Content);
+        var getString = Task.Run(() => client.Execute(loginreq).Content);
 
         while (!getString.IsCompleted && !getString.IsCanceled && !getString.IsFaulted)
         {

@@ -123,7 +123,7 @@ public class FontManager
     /// </summary>
     static TMP_FontAsset CreateTMP_FontAsset(Font fontFile, bool cNSupport)
     {
-        var fontAsset = TMP_FontAsset.CreateFontAsset(
+        return TMP_FontAsset.CreateFontAsset(
                                  font: fontFile,
                                  samplingPointSize: cNSupport ? 64 : 90,
                                  atlasPadding: cNSupport ? 8 : 9,
@@ -131,7 +131,6 @@ public class FontManager
                                  atlasWidth: cNSupport ? 4096 : 1024,
                                  atlasHeight: cNSupport ? 4096 : 1024,
                                  atlasPopulationMode: AtlasPopulationMode.Dynamic);
-        return fontAsset;
     }
 
 

@@ -51,7 +51,7 @@ static class Global
     {
         StringBuilder stb = new StringBuilder();
         stb.Append(string.Format(TemplateCategoryDetail, catid, version, page, pageSize));
-        stb.Append(GetSearKeyword(keyword));
+        stb.Append(GetSearchKeyword(keyword));
         return stb.ToString();
     }
 
@@ -68,7 +68,7 @@ static class Global
     /// <summary>
     /// 获取搜索关键字
     /// </summary>
-    private static  string GetSearKeyword(string keyword)
+    private static  string GetSearchKeyword(string keyword)
     {
         if (string.IsNullOrEmpty(keyword))
         {

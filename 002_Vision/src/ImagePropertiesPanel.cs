@@ -52,7 +52,7 @@ public class ImagePropertiesPanel : EditorPanel<ImagePropertiesPanel>
     {
         PositionX.OnValueChanged.AddListener((float value) =>
         {
-            ChanglePositionX(value);
+            ApplyChangedPositionX(value);
         });
         PositionY.OnValueChanged.AddListener((float value) =>
         {
@@ -62,9 +62,9 @@ public class ImagePropertiesPanel : EditorPanel<ImagePropertiesPanel>
         {
             ApplyChangedSizeWidth(sizex);
         });
-        SizeY.OnValueChanged.AddListener((float sizex) =>
+        SizeY.OnValueChanged.AddListener((float sizey) =>
         {
-            ApplyChangedSizeHeight(sizex);
+            ApplyChangedSizeHeight(sizey);
         });
         Alpha.OnValueChanged.AddListener((float alpha) =>
         {
@@ -81,8 +81,8 @@ public class ImagePropertiesPanel : EditorPanel<ImagePropertiesPanel>
         setNativeSize.onClick.AddListener(_SetNativeSize);
         setScaleSize.onClick.AddListener(_SetScaleSize);
         HorizonFlip.onClick.AddListener(_HorizonFlip);
-        VerticalFilp.onClick.AddListener(_VerticalFilp);
-        ChoseFileInstead.onClick.AddListener(_ChoseImageFileInstead);
+        VerticalFilp.onClick.AddListener(_VerticalFlip);
+        ChoseFileInstead.onClick.AddListener(_ChooseImageFileInstead);
         ResetRotation.onClick.AddListener(_ResetRotationValue);
         OnVisibleChanged.AddListener(b =>
         {
@@ -108,8 +108,8 @@ public class ImagePropertiesPanel : EditorPanel<ImagePropertiesPanel>
         setNativeSize.onClick.RemoveListener(_SetNativeSize);
         setScaleSize.onClick.RemoveListener(_SetScaleSize);
         HorizonFlip.onClick.RemoveListener(_HorizonFlip);
-        VerticalFilp.onClick.RemoveListener(_VerticalFilp);
-        ChoseFileInstead.onClick.RemoveListener(_ChoseImageFileInstead);
+        VerticalFilp.onClick.RemoveListener(_VerticalFlip);
+        ChoseFileInstead.onClick.RemoveListener(_ChooseImageFileInstead);
         OnVisibleChanged.RemoveListener(b =>
         {
             SyncPanel();
@@ -186,14 +186,14 @@ public class ImagePropertiesPanel : EditorPanel<ImagePropertiesPanel>
     /// The boxes use sizeDelta times 1000. The other axis is scaled up and back down unchanged, and
     /// the edited axis is divided by 1000, so entering 500 gives 0.5.
     /// </summary>
-    void ApplyChangedSizeHeight(float sizex)
+    void ApplyChangedSizeHeight(float sizey)
     {
         if (SetAble)
         {
 
             var s = IRECT.sizeDelta;
             s *= 1000;
-            s.y = sizex;
+            s.y = sizey;
             IRECT.sizeDelta = s / 1000f;
         }
     }
@@ -217,7 +217,7 @@ public class ImagePropertiesPanel : EditorPanel<ImagePropertiesPanel>
             IRECT.anchoredPosition = pos;
         }
     }
-    void ChanglePositionX(float value)
+    void ApplyChangedPositionX(float value)
     {
         if (SetAble)
         {
@@ -230,7 +230,7 @@ public class ImagePropertiesPanel : EditorPanel<ImagePropertiesPanel>
     /// <summary>
     /// Flush runs before the re-import that replaces the image of the selected object.
     /// </summary>
-    void _ChoseImageFileInstead()
+    void _ChooseImageFileInstead()
     {
         if (SetAble)
         {
@@ -238,7 +238,7 @@ public class ImagePropertiesPanel : EditorPanel<ImagePropertiesPanel>
             VisionApp.Editor.ImportAndBuildSetImage(mvi);
         }
     }
-    void _VerticalFilp()
+    void _VerticalFlip()
     {
         mvi?.SetVerticalFlip();
     }

@@ -34,11 +34,11 @@ public class LoopStream : WaveStream
 
 	public override int Read(byte[] buffer, int offset, int count)
 	{
-		int num = 0;
-		while (num < count)
+		int totalBytesRead = 0;
+		while (totalBytesRead < count)
 		{
-			int num2 = sourceStream.Read(buffer, offset + num, count - num);
-			if (num2 == 0)
+			int bytesRead = sourceStream.Read(buffer, offset + totalBytesRead, count - totalBytesRead);
+			if (bytesRead == 0)
 			{
 				// Stops if the stream is already at 0 when it returns nothing, which prevents an
 				// endless loop on an empty source.
@@ -48,8 +48,8 @@ public class LoopStream : WaveStream
 				}
 				sourceStream.Position = 0L;
 			}
-			num += num2;
+			totalBytesRead += bytesRead;
 		}
-		return num;
+		return totalBytesRead;
 	}
 }

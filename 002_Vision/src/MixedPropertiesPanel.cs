@@ -22,7 +22,7 @@ public class MixedPropertiesPanel : EditorPanel<MixedPropertiesPanel>
         height.OnValueChanged.AddListener(value => SetSizeY(value));
 
         Alpha.OnValueChanged.AddListener(value => SetAlphaMultiple(value));
-        AngleZ.OnValueChanged.AddListener(value => SetAngleZOffAll(value));
+        AngleZ.OnValueChanged.AddListener(value => SetAngleZOfAll(value));
 
         OnVisibleChanged.AddListener(SyncPanel);
         SyncPanel(true);
@@ -46,12 +46,12 @@ public class MixedPropertiesPanel : EditorPanel<MixedPropertiesPanel>
         // The selection count is read before the null checks, so a null selection fails here
         // instead of being skipped.
         if (VisionApp.Editor.Data.SelectedItems.Count < 2 || VisionApp.Editor?.Data?.SelectedItems == null) return;
-        foreach (MonoVisionItem mvt in VisionApp.Editor.Data.SelectedItems)
+        foreach (MonoVisionItem mvi in VisionApp.Editor.Data.SelectedItems)
         {
-            method?.Invoke(mvt);
+            method?.Invoke(mvi);
         }
     }
-    private void SetAngleZOffAll(float value)
+    private void SetAngleZOfAll(float value)
     {
         EnummviMethod(mvi =>
         {

@@ -89,7 +89,7 @@ public class MonoVisionSVG : MonoVisionItem
         // Rebuilds the texture from the SVG XML every call, so each redraw costs a full
         // rasterisation; the texture drawn before is destroyed.
         Destroy(RawImage.texture);
-        RawImage.texture = (Texture)SvgUtil.DrawSVG(SvgUtil.ToSVGXML(Shape.svgModule), Shape.Size);
+        RawImage.texture = SvgUtil.DrawSVG(SvgUtil.ToSVGXML(Shape.svgModule), Shape.Size);
     }
 
     /// <summary>
@@ -163,8 +163,7 @@ public class MonoVisionSVG : MonoVisionItem
 
     public override VirtualTransform GetObservationPoint()
     {
-        MonoVisionCanvas component = base.transform.GetComponentInParent<MonoVisionCanvas>();
-        return component.GetObservationPoint();
+        return base.transform.GetComponentInParent<MonoVisionCanvas>().GetObservationPoint();
     }
 
     internal override void BeginRecord()

@@ -45,7 +45,7 @@ public class MonoVisionText : MonoVisionItem
             //the panel.
             if (TextPropertiesPanel.IsFieldEditing) return true;
 
-            foreach (var cell in allcll)
+            foreach (var cell in allCells)
             {
                 if (cell.IsFieldEditing) return true;
             }
@@ -123,7 +123,7 @@ public class MonoVisionText : MonoVisionItem
     /// </summary>
     protected override void Awake()
     {
-        allcll.Add(this);
+        allCells.Add(this);
     }
     private void Update()
     {
@@ -154,7 +154,7 @@ public class MonoVisionText : MonoVisionItem
  
     protected override void OnDestroy()
     {
-        allcll.Remove(this);
+        allCells.Remove(this);
         base.OnDestroy();
     }
 
@@ -169,12 +169,12 @@ public class MonoVisionText : MonoVisionItem
     private void AutoSizeAndFixAnchorPosition(int regin = 0)
     {
         // Width comes from the stored InputWidth and height from the text's preferred height.
-        Vector2 origainSize = TextFieldSize;
+        Vector2 originalSize = TextFieldSize;
         Vector2 newSize = new Vector2(Text.InputWidth, txtComponent.preferredHeight);
-        if ((origainSize - newSize).sqrMagnitude > 0.000001f)
+        if ((originalSize - newSize).sqrMagnitude > 0.000001f)
         {
             TextFieldSize = newSize;
-            var deltaSize = newSize - origainSize;
+            var deltaSize = newSize - originalSize;
             // Half the size change, converted to UI units (times 1000), moves the anchor; the y
             // sign is flipped so the box grows downward.
             deltaSize *= 500;
@@ -356,7 +356,7 @@ public class MonoVisionText : MonoVisionItem
         BeganRecord();
 
         Debug.Log($"BeforeSetFN sys FontName:{ txtComponent.font.name}, vision fontName {Text.Font.FontName}");
-        txtComponent.font =(TMP_FontAsset) FontManager.GetVisionFont(fontName, true);
+        txtComponent.font = FontManager.GetVisionFont(fontName, true);
         Flush();
         Debug.Log($"AfterSetFN sys FontName:{txtComponent.font.name}, vision fontName {Text.Font.FontName}");
 
@@ -395,5 +395,5 @@ public class MonoVisionText : MonoVisionItem
 
     public override string GetUid() => Text.uid;
 
-    private static List<MonoVisionText> allcll = new List<MonoVisionText>();
+    private static List<MonoVisionText> allCells = new List<MonoVisionText>();
 }

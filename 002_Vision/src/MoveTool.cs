@@ -8,7 +8,7 @@ public class MoveTool : HandleTools
     /// <summary>
     /// Maps each selected item to its world position at mouse-down.
     /// </summary>
-    Dictionary<MonoVisionItem, Vector3> paris=null;
+    Dictionary<MonoVisionItem, Vector3> startPositions=null;
 
     VisionEditorData Data
     {
@@ -47,7 +47,7 @@ public class MoveTool : HandleTools
     {
         if (UserInputUtility.GetDown(0))
         {
-            paris = new Dictionary<MonoVisionItem, Vector3>();
+            startPositions = new Dictionary<MonoVisionItem, Vector3>();
 
             downPoint = VisionEditorUtility.Caster.HitPoint;
 
@@ -56,7 +56,7 @@ public class MoveTool : HandleTools
             // A duplicate item in SelectedItems would make Add throw.
             for(int i = 0; i < mvis.Length; i++)
             {
-                paris.Add(mvis[i], mvis[i].transform.position);
+                startPositions.Add(mvis[i], mvis[i].transform.position);
             }
             ///fake rectangle
             point = Data.MultipleSelectFakeRectangle.transform.position;
@@ -64,7 +64,7 @@ public class MoveTool : HandleTools
             VisionApp.History.BeginRecord();
             // Each item and the group box get a before-state inside one history record, so a
             // single undo reverts the whole group.
-            foreach(KeyValuePair<MonoVisionItem,Vector3> pair in paris)
+            foreach(KeyValuePair<MonoVisionItem,Vector3> pair in startPositions)
             {
                 VisionApp.History.BeginRecordTransform(pair.Key.transform,null,-1);
             }
@@ -74,9 +74,9 @@ public class MoveTool : HandleTools
 
         if (UserInputUtility.Get(0))
         {
-            ////transform through paris
+            ////transform through startPositions
             Vector3 fp = VisionEditorUtility.Caster.HitPoint - downPoint;
-            foreach (KeyValuePair<MonoVisionItem, Vector3> pair in paris)
+            foreach (KeyValuePair<MonoVisionItem, Vector3> pair in startPositions)
             {
                 pair.Key.transform.position = pair.Value + fp;
             }
@@ -89,7 +89,7 @@ public class MoveTool : HandleTools
             //////record recorded state
             if (isRecording)
             {
-                foreach(KeyValuePair<MonoVisionItem, Vector3> pair in paris)
+                foreach(KeyValuePair<MonoVisionItem, Vector3> pair in startPositions)
                 {
                     VisionApp.History.EndRecordTransform(pair.Key.transform, null, -1);
                 }

@@ -162,9 +162,9 @@ public class MultipleTextPropertiesPanel : EditorPanel<MultipleTextPropertiesPan
         VisionFontSelection.SetOn(FontSelection.transform.position - new Vector3(0, 15, 0), OnSelectVisionFont);
     }
 
-    private void OnSelectVisionFont(VisionFont obj)
+    private void OnSelectVisionFont(VisionFont font)
     {
-        SetFontTo(obj.FontName);
+        SetFontTo(font.FontName);
     }
 
     private void SyncBackgroundData()

@@ -110,12 +110,12 @@ public class PlayerBuilder : IVisionBuilder
 
     public MonoVisionPlayable RestorePlayable(VisionPlayable info)
     {
-        var playble = this.BuildPlayable(info);
+        var playable = this.BuildPlayable(info);
         // BuildPlayable returns null for missing objects; those are skipped but still returned as
         // null.
-        if (playble)
-            playble.LoadData();
-        return playble;
+        if (playable)
+            playable.LoadData();
+        return playable;
     }
 
     public MonoVisionCanvas RestoreCanvas(VisionCanvas canvas)
@@ -157,7 +157,7 @@ public class PlayerBuilder : IVisionBuilder
             onfinished?.Invoke(true, "0");
             return;
         }
-        Action<VisionGroup, MonoVisionCanvas> DoAftercanvasOpreation = (visionGroup, parent) =>
+        Action<VisionGroup, MonoVisionCanvas> DoAfterCanvasOperation = (visionGroup, parent) =>
         {
             var temp = new List<VisionItem>();
             temp.AddRange(visionGroup.Images);
@@ -179,7 +179,7 @@ public class PlayerBuilder : IVisionBuilder
         {
             var visionGroupInfo = project.Data[i];
             var MonoCanvas = RestoreCanvas(visionGroupInfo.Canvas);
-            DoAftercanvasOpreation(visionGroupInfo, MonoCanvas);
+            DoAfterCanvasOperation(visionGroupInfo, MonoCanvas);
         }
         onfinished?.Invoke(true, "0");
     }
@@ -188,8 +188,7 @@ public class PlayerBuilder : IVisionBuilder
     {
         if (ground == null)
             return;
-        var handle = new VisionGroundHandler();
-        handle.Handle(ground);
+        new VisionGroundHandler().Handle(ground);
     }
 
     public void RestoreGroud()

@@ -16,13 +16,13 @@ public class Property_Float : IProperty<float>
     public void Create(RectTransform parent)
     {
        // The editor comes from a prefab registered under "_float_drawer". The editor's changes
-       // come back through FileItemNumberChanged.
+       // come back through OnNumberBoxValueChanged.
        var panel =  UnityEngine.Object.Instantiate(VisionApp.Para["_float_drawer"].To<NumberBox>(), parent);
         panel.SetValue(value,true);
-        panel.OnValueChanged.AddListener(FileItemNumberChanged);
+        panel.OnValueChanged.AddListener(OnNumberBoxValueChanged);
     }
 
-    void FileItemNumberChanged(float arg0) {
+    void OnNumberBoxValueChanged(float arg0) {
         SetValue(arg0);
     }
     public void SetValue(float value) {

@@ -17,7 +17,7 @@ public class ResizeTool : HandleTools
     {
         if (VisionApp.Selecter.IsMutipleSelected)
         {
-            ActionForMultipleSeletion();
+            ActionForMultipleSelection();
         }
         else
         {
@@ -25,7 +25,7 @@ public class ResizeTool : HandleTools
         }
     }
 
-    private void ActionForMultipleSeletion()
+    private void ActionForMultipleSelection()
     {
         // Items are reparented under the group box so their rects can scale around it.
         if (UserInputUtility.GetDown(0))
@@ -62,18 +62,18 @@ public class ResizeTool : HandleTools
             Vector3 to = VisionEditorUtility.Caster.HitPoint;
             // Projection of the current hit onto that reference: 1 at the press point, 2 at twice
             // the distance.
-            float raito = Vector3.Dot(to -
+            float ratio = Vector3.Dot(to -
                 VisionEditorUtility.Editor.Data.MultipleSelectFakeRectangle.position                
                 , from.normalized) / from.magnitude;
             // The clamp keeps sizes above zero and finite; a press exactly on the centre gives a
             // zero reference and an undefined ratio.
-            raito = Mathf.Clamp(raito, 0.01f, 1000);
+            ratio = Mathf.Clamp(ratio, 0.01f, 1000);
             foreach (KeyValuePair<MonoVisionItem, RectData> pair in Datas)
             {
-                ApplyDatasVith(pair.Key, pair.Value, raito);
+                ApplyDatasWith(pair.Key, pair.Value, ratio);
             }
 
-            VisionEditorUtility.Editor.Data.MultipleSelectFakeRectangle.sizeDelta = fakeRectangleSize * raito;
+            VisionEditorUtility.Editor.Data.MultipleSelectFakeRectangle.sizeDelta = fakeRectangleSize * ratio;
         }
 
         if (UserInputUtility.GetUp(0))
@@ -104,7 +104,7 @@ public class ResizeTool : HandleTools
         }
     }
 
-    private void ApplyDatasVith(MonoVisionItem key, RectData value, float ratio)
+    private void ApplyDatasWith(MonoVisionItem key, RectData value, float ratio)
     {
         if (key is MonoVisionImage || key is MonoVisionSVG)
         {

@@ -11,7 +11,7 @@ public class SVGShapeItem : MonoBehaviour, IPointerDownHandler
     /// Holds the item whose drag is active; it is static, so only one shape drag can be active at a
     /// time.
     /// </summary>
-    static SVGShapeItem singlec;
+    static SVGShapeItem draggingItem;
 
     [SerializeField] RawImage image;
     SVGModule Shape;
@@ -21,11 +21,11 @@ public class SVGShapeItem : MonoBehaviour, IPointerDownHandler
     {
         // Every item runs this check, but the static is cleared on the first hit, so the drop
         // happens only once.
-        if (singlec && UserInputUtility.GetUp())
+        if (draggingItem && UserInputUtility.GetUp())
         {
             DragDropDisplay.SetOff();
-            singlec.OnDropSVG();
-            singlec = null;
+            draggingItem.OnDropSVG();
+            draggingItem = null;
         }
     }
 
@@ -64,9 +64,8 @@ public class SVGShapeItem : MonoBehaviour, IPointerDownHandler
 
         // The thumbnail is drawn at the icon size with a transparent background, then the image is
         // sized to the texture.
-        Texture2D texture2D = SvgUtil.DrawSVG(SvgUtil.ToSVGXML(Shape), (uint)size.x, (uint)size.y,
+        image.texture = SvgUtil.DrawSVG(SvgUtil.ToSVGXML(Shape), (uint)size.x, (uint)size.y,
             default(Color), true);
-        image.texture = texture2D;
         image.SetNativeSize();
     }
 
@@ -82,6 +81,6 @@ public class SVGShapeItem : MonoBehaviour, IPointerDownHandler
     public void OnPointerDown(PointerEventData eventData)
     {
         DragDropDisplay.SetOn(image.texture, 1f);
-        singlec = this;
+        draggingItem = this;
     }
 }

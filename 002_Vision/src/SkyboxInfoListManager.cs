@@ -27,10 +27,10 @@ public class SkyboxInfoListManager : InfinityScrollDragableListBase<SkyboxData>
         {
             // The hover test is a fixed screen-space band: the rightmost 260 pixels, above 30
             // pixels from the bottom and below 130 pixels from the top.
-            Vector2 vector2 = UserInputUtility.MousePositionv2;
+            Vector2 mouse = UserInputUtility.MousePositionv2;
 
-            return vector2.x > Screen.width - 260 &&
-                vector2.y > 30 && vector2.y < Screen.height - 130;
+            return mouse.x > Screen.width - 260 &&
+                mouse.y > 30 && mouse.y < Screen.height - 130;
         }
     }
 

@@ -49,9 +49,9 @@ public class SkyboxPreviewPanel : EditorPanel<SkyboxPreviewPanel>, ISpecialCmdHa
             }
             try
             {
-                EvravelRespone respone = JsonMapper.ToObject<EvravelRespone>(json);
-                if (respone != null)
-                    RedrawItems(respone.data);
+                EvravelRespone response = JsonMapper.ToObject<EvravelRespone>(json);
+                if (response != null)
+                    RedrawItems(response.data);
             }
             catch (Exception e)
             {
@@ -83,16 +83,16 @@ public class SkyboxPreviewPanel : EditorPanel<SkyboxPreviewPanel>, ISpecialCmdHa
         RecycleItems();
         for (int i = 0; i < data.Length; i++)
         {
-            SkyboxInfoItem prefab = GetAvailablePrefab();
-            RegisterAlreadyInUse(prefab);
-            prefab.SetRequest(data[i]);
+            SkyboxInfoItem item = GetAvailablePrefab();
+            RegisterAlreadyInUse(item);
+            item.SetRequest(data[i]);
         }
     }
 
 
-    void RegisterAlreadyInUse(SkyboxInfoItem prefab)
+    void RegisterAlreadyInUse(SkyboxInfoItem item)
     {
-        InUse.Push(prefab);
+        InUse.Push(item);
     }
     SkyboxInfoItem GetAvailablePrefab()
     {

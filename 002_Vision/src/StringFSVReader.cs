@@ -180,8 +180,7 @@ public class StringFSVReader : IFsvReader
 
         try
         {
-            string str = File.ReadAllText(fileName);
-            var visionFormat = JsonMapper.ToObject<VisionProject>(str);
+            var visionFormat = JsonMapper.ToObject<VisionProject>(File.ReadAllText(fileName));
             if (visionFormat == null)
             {
                 onRevResult?.Invoke(false);

@@ -184,7 +184,7 @@ public class TextPropertiesPanel : EditorPanel<TextPropertiesPanel>
     /// <summary>
     /// Reads false when nothing or a non-text element is selected, or while LockPanelSync is set.
     /// </summary>
-    private bool SetAble => (bool)COM && !LockPanelSync;
+    private bool SetAble => COM && !LockPanelSync;
 
 
     /// <summary>
@@ -442,7 +442,7 @@ public class TextPropertiesPanel : EditorPanel<TextPropertiesPanel>
         LockPanelSync = true;
         textInputField.text = txt.PlainText;
         string fontname = txt.Font.FontName;
-        SetFontLableText(fontname);
+        SetFontLabelText(fontname);
         FontColor.Color = txt.Font.FontColor;
         Alignment = (TextAlignmentOptions)txt.Style.Alignment;
         FontStyle = (FontStyles)txt.Style.FontStyle;
@@ -452,7 +452,7 @@ public class TextPropertiesPanel : EditorPanel<TextPropertiesPanel>
         Alpha.SetValue(txt.Font.FontColor.a, false);
         LockPanelSync = false;
     }
-    void SetFontLableText(string fontName)
+    void SetFontLabelText(string fontName)
     {
         if (!fontNameLabel)
         {
@@ -561,7 +561,7 @@ public class TextPropertiesPanel : EditorPanel<TextPropertiesPanel>
         if (SetAble)
         {
             COM.SetFontName(fontName);
-            SetFontLableText(fontName);
+            SetFontLabelText(fontName);
         }
     }
     void SetInputFieldValueDirty(string arg0)
@@ -584,7 +584,7 @@ public class TextPropertiesPanel : EditorPanel<TextPropertiesPanel>
         {
             textInputField.text = TXT.text;
             string fontname = TXT.font.name;
-            SetFontLableText(fontname);
+            SetFontLabelText(fontname);
             Alpha.SetValue(TXT.color.a, true);
             FontColor.Color = TXT.color;
             FontStyle = TXT.fontStyle;

@@ -19,7 +19,7 @@ public class UserButtonStyle : MonoBehaviour
 
     void Start()
     {
-        AppleNewButtonState(_btn.interactable ? ButtonStates.Normal : ButtonStates.Disabled);
+        ApplyNewButtonState(_btn.interactable ? ButtonStates.Normal : ButtonStates.Disabled);
     }
 
     void Update()
@@ -29,7 +29,7 @@ public class UserButtonStyle : MonoBehaviour
         {
             btnStates = _btn.buttonState;
 
-            AppleNewButtonState(btnStates);
+            ApplyNewButtonState(btnStates);
         }
         // Tracks the last interactable value so that colours are reapplied only on a change.
         if (_btn.interactable)
@@ -52,7 +52,7 @@ public class UserButtonStyle : MonoBehaviour
 
 
 
-    private void AppleNewButtonState(ButtonStates state)
+    private void ApplyNewButtonState(ButtonStates state)
     {
         if (ColorItems != null)
         {
@@ -65,6 +65,6 @@ public class UserButtonStyle : MonoBehaviour
     }
     void OnInteractChange()
     {
-        AppleNewButtonState(interact ? ButtonStates.Normal : ButtonStates.Disabled); ;
+        ApplyNewButtonState(interact ? ButtonStates.Normal : ButtonStates.Disabled); ;
     }
 }

@@ -50,7 +50,7 @@ public class FontNameLabel: MonoBehaviour{
 
         m_TextComponent.text = FontManager.GetDisplayName(fontString);
         
-        m_TextComponent.font = (TMPro.TMP_FontAsset)FontManager.GetVisionFont(fontString);
+        m_TextComponent.font = FontManager.GetVisionFont(fontString);
 
         displayedName = fontString;
         Debug.Log(name+"Reset " + displayedName);
@@ -126,7 +126,7 @@ public class FontNameLabelUGUI : MonoBehaviour
 
         m_TextComponent.text = FontManager.GetDisplayName(fontString);
         
-        m_TextComponent.font = (TMPro.TMP_FontAsset)FontManager.GetVisionFont(fontString);
+        m_TextComponent.font = FontManager.GetVisionFont(fontString);
 
         displayedName = fontString;
         Debug.Log(name+" Reset " + displayedName);

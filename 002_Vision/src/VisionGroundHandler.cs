@@ -35,20 +35,20 @@ public class VisionGroundHandler : IProjModuleHandle<VisionGround>
         {
             // Base64 decoding runs on a worker thread, polled once per frame, so large data does
             // not block the main thread.
-            Task<byte[]> GetData = Task.Run(() =>
+            Task<byte[]> decodeTask = Task.Run(() =>
             {
                 return Convert.FromBase64String(module.GroundMaterialData);
             });
-            while (!GetData.IsCompleted) yield return new WaitForEndOfFrame();
-            var bytes = GetData.Result;
+            while (!decodeTask.IsCompleted) yield return new WaitForEndOfFrame();
+            var bytes = decodeTask.Result;
 
             // Also writes the bytes to a fixed relative path, which throws if the .fsv~ folder
             // does not exist.
             File.WriteAllBytes(".fsv~/____ground", bytes);
 
-            var bdao = AssetBundle.LoadFromMemoryAsync(bytes);
-            yield return bdao;
-            b = bdao.assetBundle;
+            var request = AssetBundle.LoadFromMemoryAsync(bytes);
+            yield return request;
+            b = request.assetBundle;
         }
         else
         {

@@ -23,7 +23,7 @@ public class VisionPlayer : MonoBehaviour
     /// to the editor there.
     /// </summary>
     public static bool isPlayer;
-    private float FrezzeTimeStep
+    private float FreezeTimeStep
     {
         // Seconds each viewpoint is held during autoplay; clamped to 0.1–6000 in
         // LoadSceneSettings.
@@ -86,7 +86,7 @@ public class VisionPlayer : MonoBehaviour
     /// <summary>
     /// Remaining hold time for the current viewpoint in autoplay.
     /// </summary>
-    private float FrezzeTime = 0;
+    private float FreezeTime = 0;
     /// <summary>
     /// 进度提示条
     /// </summary>
@@ -139,7 +139,7 @@ public class VisionPlayer : MonoBehaviour
         if (UserInputUtility.GetDown(KeyCode.Space) || UserInputUtility.GetDown(KeyCode.RightArrow))
             PlayNextFrame();
         if (UserInputUtility.GetDown(KeyCode.LeftArrow))
-            PlayPreview();
+            PlayPrevFrame();
         // Runs after manual keys, which have already turned autoplay off this frame.
         if (IsAutoPlay)
             AutoPlayScenes();
@@ -158,7 +158,7 @@ public class VisionPlayer : MonoBehaviour
         zoomreset.onClick.AddListener(() => { ZoomReset(); });
         PlayFirst.onClick.AddListener(() => { PlayFirstFrame(); });
         PlayNext.onClick.AddListener(() => { PlayNextFrame(); });
-        PlayPrev.onClick.AddListener(() => { PlayPreview(); });
+        PlayPrev.onClick.AddListener(() => { PlayPrevFrame(); });
         PlayLast.onClick.AddListener(() => { PlayLastFrame(); });
 
         ShowAbout.onClick.AddListener(() => { if (AboutPanel.IsOn) { AboutPanel.SetOff(); } else { AboutPanel.SetOn(); } });
@@ -214,7 +214,7 @@ public class VisionPlayer : MonoBehaviour
         IsAutoPlay = false;
     }
 
-    private void PlayPreview()
+    private void PlayPrevFrame()
     {
         if (readyToPlay)
         {
@@ -253,7 +253,7 @@ public class VisionPlayer : MonoBehaviour
     {
         IsAutoPlay = !IsAutoPlay;
         // Restarts the hold timer so toggling on never jumps straight to the next viewpoint.
-        FrezzeTime = FrezzeTimeStep;
+        FreezeTime = FreezeTimeStep;
         PlayLogo.SetActive(!IsAutoPlay);
         PauseLogo.SetActive(IsAutoPlay);
     }
@@ -285,16 +285,16 @@ public class VisionPlayer : MonoBehaviour
     /// </summary>
     private void AutoPlayScenes()
     {
-        if (FrezzeTime > 0)
+        if (FreezeTime > 0)
         {
             // The hold time only counts down while the camera is not easing, so a viewpoint is
             // held in full after arriving.
             if (CameraView.Singleton && !CameraView.Singleton.Easing)
-                FrezzeTime -= Time.deltaTime;
+                FreezeTime -= Time.deltaTime;
             return;// 播放逻辑停在这里
         }// 从这里开始停止
         // The timer is refilled before stepping so each new viewpoint gets a full hold.
-        FrezzeTime = FrezzeTimeStep;// 还原时间
+        FreezeTime = FreezeTimeStep;// 还原时间
         if (!playBand.IsEnd)
         {// 循环一直往下运行
 
@@ -355,8 +355,7 @@ public class VisionPlayer : MonoBehaviour
             playBand.ZoomIndex(StartIndex);
         // 开始播放
 
-        VisionBGM backgroundMusic = null;
-        HandleBGM(backgroundMusic);
+        HandleBGM(null);
         onfinished?.Invoke();
     }
 
@@ -494,7 +493,7 @@ public class VisionPlayer : MonoBehaviour
         // The lower bound of 0.1 s keeps autoplay from advancing every frame.
         Setting.StageTime = Mathf.Clamp(Setting.StageTime, 0.1f, 6000);
         #region  Player特性操作 
-        FrezzeTime = FrezzeTimeStep;
+        FreezeTime = FreezeTimeStep;
 
         if (!Setting.ShowProgressBar)
         {// 不显示进度条

@@ -103,8 +103,7 @@ public class ZipCompressedFSVReader : IFsvReader
         InitTempFileHandles();
         foreach (var item in keys.ToArray())
         {
-            var text = temp.Items[item];
-            yield return Register(item, text);
+            yield return Register(item, temp.Items[item]);
             yield return new WaitForEndOfFrame();
         }
         OnFinished?.Invoke();

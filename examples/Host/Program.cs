@@ -23,9 +23,9 @@ static class Program
         else
         {
             var editor = launcher.AddComponent<ApplicationLauncherV2>();
-            Serialize(editor, "ConsoleText", Child(launcher, "ConsoleText").AddComponent<Text>());
-            Serialize(editor, "BuildInAsset", Child(launcher, "BuildInAsset").AddComponent<BuildinAssets>());
-            Serialize(editor, "remider", Child(launcher, "Reminder"));
+            SetField(editor, "ConsoleText", Child(launcher, "ConsoleText").AddComponent<Text>());
+            SetField(editor, "BuildInAsset", Child(launcher, "BuildInAsset").AddComponent<BuildinAssets>());
+            SetField(editor, "remider", Child(launcher, "Reminder"));
         }
         launcher.SetActive(true);
         // As Unity does, a frame takes at least 1/targetFrameRate s (60 frames a second without one).
@@ -49,7 +49,7 @@ static class Program
         return child;
     }
 
-    static void Serialize(object script, string field, object value)
+    static void SetField(object script, string field, object value)
     {
         script.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(script, value);
     }

@@ -135,11 +135,11 @@ namespace Vision.Editor
         public void ClearSkybox()
         {
             Skybox sky = Object.FindObjectOfType<Skybox>();
-            var material = Strong.PropertyInfo((Skybox s) => s.material, "skybox_material");
+            var materialProperty = Strong.PropertyInfo((Skybox s) => s.material, "skybox_material");
             VisionApp.History.BeginRecord();
-            VisionApp.History.BeginRecordValue(sky, material);
+            VisionApp.History.BeginRecordValue(sky, materialProperty);
             sky.material = null;
-            VisionApp.History.EndRecordValue(sky, material);
+            VisionApp.History.EndRecordValue(sky, materialProperty);
             VisionApp.History.EndRecord();
             ProjectManagerUtility.Current.SkyBox = null;
         }

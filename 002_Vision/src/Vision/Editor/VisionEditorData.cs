@@ -186,10 +186,10 @@ namespace Vision.Editor
             PrefabAndPropertiesPanelController.instance.OnSelectItems(mvis);
             // The bounds are rebuilt for every multi-selection so group move and resize start from
             // the current layout.
-            GetSetMultipleSelectedBounce(mvis);           
+            GetSetMultipleSelectedBounds(mvis);           
         }
 
-        private void GetSetMultipleSelectedBounce(Vision.Module.MonoVisionItem[] mvis)
+        private void GetSetMultipleSelectedBounds(Vision.Module.MonoVisionItem[] mvis)
         {
             if (mvis == null || mvis.Length == 0)
             {
@@ -209,7 +209,7 @@ namespace Vision.Editor
             Vector2 acp, sd;
             for (int i = 0; i < mvis.Length; i++)
             {
-                GetSetBounce(mvis[i],ref mr, ref ml, ref mt, ref mb);
+                GetSetBounds(mvis[i],ref mr, ref ml, ref mt, ref mb);
             }
             // Centre is the midpoint of the extremes, e.g. x from -100 to 300 gives 100.
             acp = new Vector2(mr + ml, mt + mb) * 0.5f;
@@ -223,7 +223,7 @@ namespace Vision.Editor
         /// <summary>
         /// Widens the running bounds by the four corners of the item's rotated rectangle.
         /// </summary>
-        private void GetSetBounce(Vision.Module.MonoVisionItem monoVisionItem, ref float mr, ref float ml, ref float mt, ref float mb)
+        private void GetSetBounds(Vision.Module.MonoVisionItem monoVisionItem, ref float mr, ref float ml, ref float mt, ref float mb)
         {
             RectTransform rt = monoVisionItem.Rect;
             // Half of sizeDelta*1000, matching the /1000 applied to the box size.
@@ -237,16 +237,16 @@ namespace Vision.Editor
             dp =   q * dp;
             s = q * s;
             p1 = rt.anchoredPosition + dp;
-            BounceCompair(p1, ref mr, ref ml, ref mt, ref mb);
+            BoundsCompare(p1, ref mr, ref ml, ref mt, ref mb);
             p2 = rt.anchoredPosition - dp;
-            BounceCompair(p2, ref mr, ref ml, ref mt, ref mb);
+            BoundsCompare(p2, ref mr, ref ml, ref mt, ref mb);
             p3 = rt.anchoredPosition + s;
-            BounceCompair(p3, ref mr, ref ml, ref mt, ref mb);
+            BoundsCompare(p3, ref mr, ref ml, ref mt, ref mb);
             p4 = rt.anchoredPosition - s;
-            BounceCompair(p4, ref mr, ref ml, ref mt, ref mb);
+            BoundsCompare(p4, ref mr, ref ml, ref mt, ref mb);
         }
 
-        private void BounceCompair(Vector2 p, ref float mr, ref float ml, ref float mt, ref float mb)
+        private void BoundsCompare(Vector2 p, ref float mr, ref float ml, ref float mt, ref float mb)
         {
             if(p.x<ml)
             {
