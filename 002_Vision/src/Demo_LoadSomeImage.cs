@@ -11,7 +11,7 @@ using Vision.Module;
 /// <summary>
 /// Test script that dumps every embedded image of a chosen project file to disk as PNG.
 /// </summary>
-public class demo_LoadSomeImage : MonoBehaviour
+public class Demo_LoadSomeImage : MonoBehaviour
 {
     /// <summary>
     /// Reset runs when the component is added or reset in the editor, so this dialog opens at that

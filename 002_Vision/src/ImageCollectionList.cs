@@ -11,7 +11,7 @@ using VisionManager.Assets.Image;
 /// </summary>
 public class ImageCollectionList : InfinityScrollDragableListBase<ImageAsset>
 {
-    [SerializeField] ImageDragblaePreviewItem Prefab;
+    [SerializeField] ImageDragablePreviewItem Prefab;
     List<ImageAsset> imgs = new List<ImageAsset>();
     protected override void Start()
     {

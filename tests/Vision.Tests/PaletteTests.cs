@@ -163,7 +163,7 @@ public class PaletteTests
         panel.AddressInputField = Child<InputField>(panel);
         panel.LocalList = Child<ImageCollectionList>(panel);
         panel.LocalList.transform.position = Side;
-        var prefab = Child<ImageDragblaePreviewItem>(panel.LocalList);
+        var prefab = Child<ImageDragablePreviewItem>(panel.LocalList);
         prefab.Image = prefab.gameObject.AddComponent<RawImage>();
         Set(prefab, "controller", panel.LocalList);
         Set(panel.LocalList, "Prefab", prefab);
@@ -183,7 +183,7 @@ public class PaletteTests
         var panel = ImagePanel();
         panel.Disable();
         panel.Enable();
-        var item = Assert.Single(panel.LocalList.GetComponentsInChildren<ImageDragblaePreviewItem>());
+        var item = Assert.Single(panel.LocalList.GetComponentsInChildren<ImageDragablePreviewItem>());
         Assert.Same(asset.Get(), item.Image.texture);
 
         Vector3 row = Side + new Vector3(0, 50, 0);

@@ -6,7 +6,7 @@ using VisionManager.Assets.Image;
 /// One visible cell of the image list; a press on it starts a drag, and a release over the editor
 /// area adds the image to the canvas.
 /// </summary>
-public class ImageDragblaePreviewItem : InfinityScrollDragableItem<ImageAsset>
+public class ImageDragablePreviewItem : InfinityScrollDragableItem<ImageAsset>
 {
     [SerializeField]
     ImageCollectionList controller;
