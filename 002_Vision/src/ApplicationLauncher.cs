@@ -281,7 +281,7 @@ public class ApplicationLauncher : MonoBehaviour
     [Obsolete("Player 默认全屏，无需控制",true)]
     public void Minimum()
     {
-        FlexibleUnityWindowHelper.Minisize();
+        FlexibleUnityWindowHelper.Minimize();
     }
     /// <summary>
     /// 最大化
@@ -289,7 +289,7 @@ public class ApplicationLauncher : MonoBehaviour
     [Obsolete("Player 默认全屏，无需控制", true)]
     public void Maximum()
     {
-        FlexibleUnityWindowHelper.FullSizeWidthoutFrame();
+        FlexibleUnityWindowHelper.FullSizeWithoutFrame();
     }
     /// <summary>
     /// 窗口化
@@ -404,7 +404,7 @@ public class ApplicationLauncher : MonoBehaviour
     {
     }
 
-    internal static void CLC()
+    internal static void ClearMemory()
     {
         
     }

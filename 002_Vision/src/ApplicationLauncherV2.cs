@@ -97,17 +97,17 @@ public class ApplicationLauncherV2 : MonoBehaviour
         // FreeCount is incremented elsewhere; once it passes 25 a full unload and GC runs and the
         // counter resets to 0.
         if (FreeCount > 25)
-            CLC();
+            ClearMemory();
     }
     #endregion
 
     private void OnApplicationFocus(bool focus)
     {
         if (focus)
-            UserInputUtility.LastFramePositin = Input.mousePosition;
+            UserInputUtility.LastFramePosition = Input.mousePosition;
     }
 
-    internal static void CLC()
+    internal static void ClearMemory()
     {
         FreeCount = 0;
         Resources.UnloadUnusedAssets();
@@ -328,10 +328,10 @@ public class ApplicationLauncherV2 : MonoBehaviour
         OnEditorLoaded.AddListener(InitializeScene);
         VisionApp.AppState = ApplicationState.Nil;
         VisionApp.Register2DLockers(CanvasSettingPanel.GetState);
-        VisionApp.Register2DLockers(() => MonoUISingleton<AccountStatePanel>.InOn);
-        VisionApp.Register2DLockers(() => MonoUISingleton<AccountLoginPanel>.InOn);
-        VisionApp.Register2DLockers(() => MonoUISingleton<AccountRegisterPanel>.InOn);
-        VisionApp.Register2DLockers(() => EwbManager.UpgradeWindowInOn);
+        VisionApp.Register2DLockers(() => MonoUISingleton<AccountStatePanel>.IsOn);
+        VisionApp.Register2DLockers(() => MonoUISingleton<AccountLoginPanel>.IsOn);
+        VisionApp.Register2DLockers(() => MonoUISingleton<AccountRegisterPanel>.IsOn);
+        VisionApp.Register2DLockers(() => EwbManager.UpgradeWindowIsOn);
         OnHomePageLoaded.AddListener(() => VisionApp.AppState = ApplicationState.TmpManage);
 
         OnHomePageLoaded.AddListener(() =>
@@ -426,7 +426,7 @@ public class ApplicationLauncherV2 : MonoBehaviour
     {
         string dayMarker = "*" + DateTime.Now.DayOfYear.ToString();
         string key_lastRun = "runlastday";
-        if (!SQLDAO.TryReadconfig(key_lastRun, out string lastRun) || !lastRun.Equals(dayMarker))
+        if (!SQLDAO.TryReadConfig(key_lastRun, out string lastRun) || !lastRun.Equals(dayMarker))
         {
             SQLDAO.WriteConfig(key_lastRun, dayMarker, true);
             CoroutineHelper.DoInLater(() =>
@@ -475,8 +475,8 @@ public class ApplicationLauncherV2 : MonoBehaviour
     }
 
     #region 窗口导航功能
-    public static void Minimum() { FlexibleUnityWindowHelper.Minisize(); }
-    public static void Maximum() { FlexibleUnityWindowHelper.FullSizeWidthoutFrame(); }
+    public static void Minimum() { FlexibleUnityWindowHelper.Minimize(); }
+    public static void Maximum() { FlexibleUnityWindowHelper.FullSizeWithoutFrame(); }
     public static void Windowed() { FlexibleUnityWindowHelper.NormalSizeWithoutFrame(); }
     #endregion
 
@@ -503,7 +503,7 @@ public class ApplicationLauncherV2 : MonoBehaviour
            if (!finished)
                UnityEngine.Debug.LogError(exitlog);
            else UnityEngine.Debug.Log(exitlog);
-           CLC();
+           ClearMemory();
            ViewInfo view = proj?.EditorModule?.viewInfo;
            if (view != null)
                CameraView.Singleton.FocusTo_0(view.CameraPosition);

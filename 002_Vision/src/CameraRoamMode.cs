@@ -97,7 +97,7 @@ public class CameraRoamMode : MonoBehaviour, ICursorStateDriver
                 view.UnLockCameraView();
                 CustomCursor.Show();
                 EditorPanel<RoamingModePanel>.instance.Disable();
-                EditorPanel<VisionRuntimeEditor>.instance.RecalculateOribitPosition();
+                EditorPanel<VisionRuntimeEditor>.instance.RecalculateOrbitPosition();
                 OnShutdownRoamingMode();
 
             }

@@ -3,5 +3,5 @@
 /// </summary>
 public class CanvasSettingPanel : MonoUISingleton<CanvasSettingPanel>
 {
-    public static bool GetState() => InOn;
+    public static bool GetState() => IsOn;
 }

@@ -3,7 +3,7 @@
 /// </summary>
 public static class EwbManager
 {
-    public static bool UpgradeWindowInOn { get; internal set; }
+    public static bool UpgradeWindowIsOn { get; internal set; }
 
     /// <summary>
     /// The promotion page; the stand-in opens nothing and says which page it would open.

@@ -21,12 +21,12 @@ public static class FlexibleUnityWindowHelper
         Minimized = false;
     }
 
-    public static void Minisize()
+    public static void Minimize()
     {
         Minimized = true;
     }
 
-    public static void FullSizeWidthoutFrame()
+    public static void FullSizeWithoutFrame()
     {
         Resolution[] all = Screen.resolutions;
         Screen.SetResolution(all[all.Length - 1].width, all[all.Length - 1].height, false);

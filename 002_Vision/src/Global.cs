@@ -85,12 +85,12 @@ static class Global
     /// <summary>
     /// 文件路径中不合法字符++
     /// </summary>
-    public const string FilePathNotLeagelChars = "<>/\\|:\"*?";
+    public const string FilePathNotLegalChars = "<>/\\|:\"*?";
 
     /// <summary>
     /// 文件路径中不合法字符++
     /// </summary>
-    public const string FilePathNotLeagelCharsSan = "<>|\"*?";
+    public const string FilePathNotLegalCharsSan = "<>|\"*?";
 
     #endregion
 

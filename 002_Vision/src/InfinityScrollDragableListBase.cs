@@ -20,7 +20,7 @@ public abstract class InfinityScrollDragableListBase<T> : MonoBehaviour
     /// <summary>
     /// Pixels scrolled for each notch of the wheel.
     /// </summary>
-    protected virtual float MouseSensetive => 20f;
+    protected virtual float MouseSensitive => 20f;
 
     /// <summary>
     /// The height of one row.
@@ -106,7 +106,7 @@ public abstract class InfinityScrollDragableListBase<T> : MonoBehaviour
         float wheel = UserInputUtility.GetMouseWheel();
         if (wheel != 0 && (!onlyMouseOn || MouseOn))
         {
-            scroll -= wheel * 10 * MouseSensetive;
+            scroll -= wheel * 10 * MouseSensitive;
             Redisplay();
         }
     }

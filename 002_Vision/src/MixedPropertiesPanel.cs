@@ -41,7 +41,7 @@ public class MixedPropertiesPanel : EditorPanel<MixedPropertiesPanel>
         AngleZ.SetValue(0f, false);
 
     }
-    void EnummviMethod(Action<MonoVisionItem> method)
+    void ForEachSelectedItem(Action<MonoVisionItem> method)
     {
         // The selection count is read before the null checks, so a null selection fails here
         // instead of being skipped.
@@ -53,7 +53,7 @@ public class MixedPropertiesPanel : EditorPanel<MixedPropertiesPanel>
     }
     private void SetAngleZOfAll(float value)
     {
-        EnummviMethod(mvi =>
+        ForEachSelectedItem(mvi =>
         {
             if (!mvi) return;
             var e = mvi.transform.localEulerAngles;
@@ -64,7 +64,7 @@ public class MixedPropertiesPanel : EditorPanel<MixedPropertiesPanel>
 
     private void SetAlphaMultiple(float value)
     {
-        EnummviMethod(mvi =>
+        ForEachSelectedItem(mvi =>
         {
             if (!mvi) return;
             if (mvi is MonoVisionText)
@@ -82,7 +82,7 @@ public class MixedPropertiesPanel : EditorPanel<MixedPropertiesPanel>
     }
     private void SetSizeY(float value)
     {
-        EnummviMethod(mvi =>
+        ForEachSelectedItem(mvi =>
         {
             var delta = mvi.Rect.sizeDelta;
             delta.y = value;
@@ -92,7 +92,7 @@ public class MixedPropertiesPanel : EditorPanel<MixedPropertiesPanel>
 
     private void SetSizeX(float value)
     {
-        EnummviMethod(mvi =>
+        ForEachSelectedItem(mvi =>
         {
 
             var delta = mvi.Rect.sizeDelta;
@@ -109,7 +109,7 @@ public class MixedPropertiesPanel : EditorPanel<MixedPropertiesPanel>
     /// </summary>
     private void SetOffsetY(float value)
     {
-        EnummviMethod(mvi =>
+        ForEachSelectedItem(mvi =>
         {
             mvi.Rect.anchoredPosition += Vector2.up * value;
         });
@@ -117,7 +117,7 @@ public class MixedPropertiesPanel : EditorPanel<MixedPropertiesPanel>
 
     private void SetOffsetX(float value)
     {
-        EnummviMethod(mvi =>
+        ForEachSelectedItem(mvi =>
         {
             mvi.Rect.anchoredPosition += Vector2.right * value;
         });

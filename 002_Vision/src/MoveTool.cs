@@ -33,7 +33,7 @@ public class MoveTool : HandleTools
             return;
         }
 
-        if (VisionApp.Selecter.IsMutipleSelected)
+        if (VisionApp.Selecter.IsMultipleSelected)
         {
             ActionForMutipleSelection();
         }

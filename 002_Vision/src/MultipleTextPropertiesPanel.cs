@@ -152,7 +152,7 @@ public class MultipleTextPropertiesPanel : EditorPanel<MultipleTextPropertiesPan
         m_AlignStyle.OnToggleChanged.AddListener((tg) => ChangeTextAlignStyle());
         m_FontStyle.OnToggleChanged.AddListener((tg) => ChangeTextFontStyle());
         lineSpacing.OnValueChanged.AddListener(spacing => SetCurrentTextLineSpacing(spacing));
-        charSpacing.OnValueChanged.AddListener(spacing => SetCurrentTextCharSpcing(spacing));
+        charSpacing.OnValueChanged.AddListener(spacing => SetCurrentTextCharSpacing(spacing));
         OnVisibleChanged.AddListener(ison => { if (ison) SyncBackgroundData(); });
         SyncBackgroundData();
     }
@@ -175,7 +175,7 @@ public class MultipleTextPropertiesPanel : EditorPanel<MultipleTextPropertiesPan
     /// Every selected item is passed on, with non-text items passed as null, so each action must
     /// check for null itself.
     /// </summary>
-    void EnummviMethod(Action<MonoVisionText> method)
+    void ForEachSelectedItem(Action<MonoVisionText> method)
     {
         if (VisionApp.Editor.Data.SelectedItems.Count < 2 || VisionApp.Editor?.Data?.SelectedItems == null) return;
         foreach (MonoVisionItem item in VisionApp.Editor.Data.SelectedItems)
@@ -187,7 +187,7 @@ public class MultipleTextPropertiesPanel : EditorPanel<MultipleTextPropertiesPan
     void SetCurrentTextLineSpacing(float spacing)
     {
 
-        EnummviMethod(mvt =>
+        ForEachSelectedItem(mvt =>
         {
             if (!mvt)
                 return;
@@ -196,10 +196,10 @@ public class MultipleTextPropertiesPanel : EditorPanel<MultipleTextPropertiesPan
             mvt.txtComponent.lineSpacing = spacing * mvt.txtComponent.fontSize * 1000;
         });
     }
-    void SetCurrentTextCharSpcing(float spacing)
+    void SetCurrentTextCharSpacing(float spacing)
     {
 
-        EnummviMethod(mvt =>
+        ForEachSelectedItem(mvt =>
         {
             if (!mvt)
                 return;
@@ -209,7 +209,7 @@ public class MultipleTextPropertiesPanel : EditorPanel<MultipleTextPropertiesPan
     }
     void ChangeTextFontStyle()
     {
-        EnummviMethod(mvt =>
+        ForEachSelectedItem(mvt =>
         {
             if (!mvt)
                 return;
@@ -221,7 +221,7 @@ public class MultipleTextPropertiesPanel : EditorPanel<MultipleTextPropertiesPan
     }
     void ChangeTextAlignStyle()
     {
-        EnummviMethod(mvt =>
+        ForEachSelectedItem(mvt =>
         {
             if (!mvt)
                 return;
@@ -231,7 +231,7 @@ public class MultipleTextPropertiesPanel : EditorPanel<MultipleTextPropertiesPan
     }
     void SetCurrentTextColorAlpha(float alpha)
     {
-        EnummviMethod(mvt =>
+        ForEachSelectedItem(mvt =>
         {
             if (!mvt)
                 return;
@@ -244,7 +244,7 @@ public class MultipleTextPropertiesPanel : EditorPanel<MultipleTextPropertiesPan
 
     void SetCurrentTextColor(Color fontColor)
     {
-        EnummviMethod(mvt =>
+        ForEachSelectedItem(mvt =>
         {
             if (!mvt)
                 return;
@@ -255,7 +255,7 @@ public class MultipleTextPropertiesPanel : EditorPanel<MultipleTextPropertiesPan
     void FontSizeChangeas(float v)
     {
 
-        EnummviMethod(mvt =>
+        ForEachSelectedItem(mvt =>
         {
             if (!mvt) return;
             mvt.txtComponent.fontSize += v;
@@ -263,7 +263,7 @@ public class MultipleTextPropertiesPanel : EditorPanel<MultipleTextPropertiesPan
     }
     void SetFontTo(string fontname)
     {
-        EnummviMethod(mvt =>
+        ForEachSelectedItem(mvt =>
         {
             if (!mvt) return;
             mvt.txtComponent.font = FontManager.GetVisionFont(fontname, false);

@@ -20,7 +20,7 @@ public class PlayerBuilder : IVisionBuilder
         yield return new WaitForEndOfFrame();
 
         // 地面加载
-        this.RestoreGroud();
+        this.RestoreGround();
         // Playable恢复
         project.Playbles.ForEach(x => this.RestorePlayable(x));
 
@@ -184,14 +184,14 @@ public class PlayerBuilder : IVisionBuilder
         onfinished?.Invoke(true, "0");
     }
 
-    public void RestoreGroud(VisionGround ground)
+    public void RestoreGround(VisionGround ground)
     {
         if (ground == null)
             return;
         new VisionGroundHandler().Handle(ground);
     }
 
-    public void RestoreGroud()
+    public void RestoreGround()
     {
         CoroutineHelper.PushCoroutine(RestoreGroundAsync());
     }

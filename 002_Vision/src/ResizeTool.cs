@@ -15,7 +15,7 @@ public class ResizeTool : HandleTools
     Vector2 fakeRectangleSize;
     public void Run()
     {
-        if (VisionApp.Selecter.IsMutipleSelected)
+        if (VisionApp.Selecter.IsMultipleSelected)
         {
             ActionForMultipleSelection();
         }

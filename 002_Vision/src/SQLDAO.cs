@@ -3,7 +3,7 @@
 /// </summary>
 public static class SQLDAO
 {
-    public static bool TryReadconfig(string key, out string value)
+    public static bool TryReadConfig(string key, out string value)
     {
         lock (tDB.Connection)
         {

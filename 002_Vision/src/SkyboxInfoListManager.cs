@@ -17,7 +17,7 @@ public class SkyboxInfoListManager : InfinityScrollDragableListBase<SkyboxData>
     [SerializeField] SkyboxInfoItem prefab;
 
     public static SkyboxInfoListManager instance { get; private set; }
-    protected override float MouseSensetive => 35;
+    protected override float MouseSensitive => 35;
 
     protected override float VerticalScrollFixed => 120f;
 

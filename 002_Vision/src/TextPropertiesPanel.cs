@@ -201,11 +201,11 @@ public class TextPropertiesPanel : EditorPanel<TextPropertiesPanel>
             if (on)
             {
                 SyncBackgroundData();
-                SyncPanelInfomations();
+                SyncPanelInformations();
             }
         });
         SyncBackgroundData();
-        SyncPanelInfomations();
+        SyncPanelInformations();
 
     }
 
@@ -279,7 +279,7 @@ public class TextPropertiesPanel : EditorPanel<TextPropertiesPanel>
         m_AlignStyle.OnToggleChanged.AddListener(OnAlignStyleChange);
         m_FontStyle.OnToggleChanged.AddListener(OnFontStyleChange);
         lineSpacing.OnValueChanged.AddListener(SetCurrentTextLineSpacing);
-        charSpacing.OnValueChanged.AddListener(SetCurrentTextCharSpcing);
+        charSpacing.OnValueChanged.AddListener(SetCurrentTextCharSpacing);
     }
 
     private void UnSubscribeBaseEvent()
@@ -293,7 +293,7 @@ public class TextPropertiesPanel : EditorPanel<TextPropertiesPanel>
         m_AlignStyle.OnToggleChanged.RemoveListener(OnAlignStyleChange);
         m_FontStyle.OnToggleChanged.RemoveListener(OnFontStyleChange);
         lineSpacing.OnValueChanged.RemoveListener(SetCurrentTextLineSpacing);
-        charSpacing.OnValueChanged.RemoveListener(SetCurrentTextCharSpcing);
+        charSpacing.OnValueChanged.RemoveListener(SetCurrentTextCharSpacing);
     }
 
     /// <summary>
@@ -496,12 +496,12 @@ public class TextPropertiesPanel : EditorPanel<TextPropertiesPanel>
             FontColor.Color = TXT.color;
         }
     }
-    void SetCurrentTextCharSpcing(float spacing) //设置字间距
+    void SetCurrentTextCharSpacing(float spacing) //设置字间距
     {
         if (SetAble)
         {
             // The panel value is relative to font size, e.g. 0.01 at size 20 becomes 200;
-            // SyncPanelInfomations divides by the same factor.
+            // SyncPanelInformations divides by the same factor.
             COM.txtComponent.characterSpacing = spacing * TXT.fontSize * 1000;
             COM.ManualFilterSize();
         }
@@ -578,7 +578,7 @@ public class TextPropertiesPanel : EditorPanel<TextPropertiesPanel>
     /// Fills the controls from the live TMP component; unlike ReDrawPanelBase it is not locked, so
     /// the notified values are written back to the element.
     /// </summary>
-    public void SyncPanelInfomations()
+    public void SyncPanelInformations()
     {
         if (SetAble)
         {

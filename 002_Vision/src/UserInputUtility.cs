@@ -73,7 +73,7 @@ public static class UserInputUtility
     /// Where the pointer was in the last frame. Set it when the window gets the focus back, so the
     /// jump from where the pointer left is not taken for a drag.
     /// </summary>
-    public static Vector3 LastFramePositin
+    public static Vector3 LastFramePosition
     {
         set
         {

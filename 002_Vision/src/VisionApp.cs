@@ -74,7 +74,7 @@ public static class VisionApp
     /// </summary>
     public const string BundleCacheFolder = ".bundles~";
 
-    public static bool ContaintsBundleCache(string bundleName) => File.Exists(BundleFile(BundleCacheFolder, bundleName));
+    public static bool ContainsBundleCache(string bundleName) => File.Exists(BundleFile(BundleCacheFolder, bundleName));
 
     public static byte[] RequestBundleCache(string bundleName) => File.ReadAllBytes(BundleFile(BundleCacheFolder, bundleName));
 

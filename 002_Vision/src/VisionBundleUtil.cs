@@ -16,7 +16,7 @@ public class VisionBundleUtil
         // check.
         if(LocalResourceManager.TryRequestFileByName(packName, out string file))
         {
-           return vBundle.CraeteFromFile(file);
+           return vBundle.CreateFromFile(file);
         }
         return null;
     }

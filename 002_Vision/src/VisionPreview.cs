@@ -131,7 +131,7 @@ public class VisionPlayer : MonoBehaviour
         if (playBand != null)
         {
             ProgressText.text = playBand.ToString();
-            destinate = playBand.Precentage;
+            destinate = playBand.Percentage;
         }
 
         if (UserInputUtility.GetDown(KeyCode.Escape))
@@ -620,7 +620,7 @@ public class Band
     /// <summary>
     /// 精度是个 0 - 1 之间
     /// </summary>
-    public float Precentage
+    public float Percentage
     {
         // Counts the current step as reached, e.g. step 3 of 4 gives 0.75 and the first of 4 gives
         // 0.25.

@@ -16,7 +16,7 @@ public class VisionRuntimeEditor : EditorPanel<VisionRuntimeEditor>
     /// <summary>
     /// Puts the turning point in front of the moved camera, as far from it as the old one was.
     /// </summary>
-    public void RecalculateOribitPosition()
+    public void RecalculateOrbitPosition()
     {
         Transform cam = CameraView.Singleton.transform;
         OrbitPosition = cam.position + cam.forward * (OrbitPosition - cam.position).magnitude;

@@ -13,11 +13,11 @@ public static class VisionUpgradeWindow
     public static void SetOn(VersionInfo.VersionDetail detail)
     {
         Shown = detail;
-        EwbManager.UpgradeWindowInOn = true;
+        EwbManager.UpgradeWindowIsOn = true;
         objectDao.Save(detail.version);
         Debug.Log("Upgrade window: " + detail.version + (detail.forceUpdate ? " (forced)" : ""));
         if (MessageBox.ShowTopMost("发现新版本 " + detail.version + ", 是否前往更新?", "更新", DefaultButtons.YesNo, DefaultICON.Information) == DialogResult.Yes)
             HinxCor.Windows.OpenInBrowser(Global.UpgradeUrl);
-        EwbManager.UpgradeWindowInOn = false;
+        EwbManager.UpgradeWindowIsOn = false;
     }
 }

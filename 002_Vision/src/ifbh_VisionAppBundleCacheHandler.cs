@@ -6,7 +6,7 @@ using Vision.Manager;
 /// </summary>
 public class ifbh_VisionAppBundleCacheHandler : IFsvBundleHandler
 {
-    public bool CouldHandle(string bundleName)=>VisionApp.ContaintsBundleCache(bundleName);
+    public bool CouldHandle(string bundleName)=>VisionApp.ContainsBundleCache(bundleName);
 
     public bool Handle(ZipFile zip, string bundleName)
     {

@@ -8,7 +8,7 @@ using Vision.Manager;
 /// </summary>
 public class ifsf_VisionAppBundleCacheHandler : IFsvStringFileHandler
 {
-    public bool CouldHandle(string bundleName) => VisionApp.ContaintsBundleCache(bundleName);
+    public bool CouldHandle(string bundleName) => VisionApp.ContainsBundleCache(bundleName);
 
     public bool Handle(StringFile sf, string bundleName)
     {

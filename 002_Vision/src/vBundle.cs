@@ -12,7 +12,7 @@ namespace Vision.Assets
         /// <summary>
         /// Loads the file's bundle; Bundle is null when the file holds none.
         /// </summary>
-        public static vBundle CraeteFromFile(string file)
+        public static vBundle CreateFromFile(string file)
         {
             return new vBundle { Bundle = AssetBundle.LoadFromFile(file) };
         }

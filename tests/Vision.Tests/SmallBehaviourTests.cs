@@ -146,7 +146,7 @@ public class SmallBehaviourTests
         Assert.True(Drags(ApplicationState.TmpManage, 200, top));
         Assert.False(Drags(ApplicationState.TmpManage, 100, top));
         Assert.False(Drags(ApplicationState.TmpManage, w - 400, top));
-        FlexibleUnityWindowHelper.FullSizeWidthoutFrame();
+        FlexibleUnityWindowHelper.FullSizeWithoutFrame();
         Assert.False(Drags(ApplicationState.Edit, 50, Screen.height - 10));
     }
 

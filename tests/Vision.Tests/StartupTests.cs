@@ -193,7 +193,7 @@ public class StartupTests : IDisposable
         // Yes opens the upgrade page and closes the window, so the tools work again.
         Assert.Equal(new[] { "发现新版本 3.1.0, 是否前往更新?" }, asked);
         Assert.Contains(logs, l => l.EndsWith(Global.UpgradeUrl));
-        Assert.False(EwbManager.UpgradeWindowInOn);
+        Assert.False(EwbManager.UpgradeWindowIsOn);
 
         // The same day again: the promotion page stays shut and the release is not offered again.
         Dispose();

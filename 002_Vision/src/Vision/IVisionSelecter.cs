@@ -8,7 +8,7 @@ namespace Vision
     /// </summary>
     public interface IVisionSelecter
     {
-        bool IsMutipleSelected { get; }
+        bool IsMultipleSelected { get; }
 
         MonoVisionItem item { get; set; }
 

@@ -13,6 +13,6 @@ namespace VisionEditor
         /// <summary>
         /// The pointer is over a selected item.
         /// </summary>
-        public static bool MouseStay => Vision2DEditorRaycaster.ManualDetetive().Exists(VisionApp.Editor.Data.SelectedItems.Contains);
+        public static bool MouseStay => Vision2DEditorRaycaster.ManualDetect().Exists(VisionApp.Editor.Data.SelectedItems.Contains);
     }
 }

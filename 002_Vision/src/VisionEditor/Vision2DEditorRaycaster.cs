@@ -13,7 +13,7 @@ namespace VisionEditor
         /// The items of the 2-D root whose rects the pointer is over, topmost first: an item later
         /// in hierarchy order is drawn over the ones before it, a child over its canvas.
         /// </summary>
-        public static List<MonoVisionItem> ManualDetetive()
+        public static List<MonoVisionItem> ManualDetect()
         {
             List<MonoVisionItem> hits = new List<MonoVisionItem>();
             foreach (MonoVisionItem item in VisionApp.Editor.Data.D2Root.GetComponentsInChildren<MonoVisionItem>())

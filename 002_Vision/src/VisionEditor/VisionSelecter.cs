@@ -24,7 +24,7 @@ namespace VisionEditor
                 return VisionApp.Editor.Data;
             }
         }
-        public bool IsMutipleSelected
+        public bool IsMultipleSelected
         {
             get
             {
@@ -87,7 +87,7 @@ namespace VisionEditor
                 // In runtime editing mode any selection is cleared and no new selection is made.
                 if (VisionApp.Editor.Data.CurrentSelect)
                 {
-                    ManaulCancelSelect();
+                    ManualCancelSelect();
                 }
                 return;
             }
@@ -123,7 +123,7 @@ namespace VisionEditor
                     MonoVisionItem[] mvis = SelectionRectangle.singleton.SetOff();
                     if (mvis != null && mvis.Length > 0)
                     {
-                        ManaulSelect(mvis);
+                        ManualSelect(mvis);
                     }
                 }
                 else
@@ -176,7 +176,7 @@ namespace VisionEditor
                 {
                     return;
                 }
-                List<Vision.Module.MonoVisionItem> d = VisionEditor.Vision2DEditorRaycaster.ManualDetetive();
+                List<Vision.Module.MonoVisionItem> d = VisionEditor.Vision2DEditorRaycaster.ManualDetect();
                 if (d.Count > 0)
                 {
                     // Without Shift the top hit replaces the selection; with Shift it is toggled
@@ -184,7 +184,7 @@ namespace VisionEditor
                     if (!UserInputUtility.Shift)
                     {
                         MonoVisionItem mvi = d[0];
-                        ManaulSelect(mvi);
+                        ManualSelect(mvi);
                     }
                     else
                     {
@@ -193,7 +193,7 @@ namespace VisionEditor
                         if (!mvi || mvi is MonoVisionCanvas) {
                             return;
                         }
-                        // Works on a copy because ManaulSelect clears SelectedItems before using
+                        // Works on a copy because ManualSelect clears SelectedItems before using
                         // the array.
                         List<MonoVisionItem> items = new List<MonoVisionItem>();
                         items.AddRange(Items);
@@ -205,7 +205,7 @@ namespace VisionEditor
                         {
                             items.Add(mvi);
                         }
-                        ManaulSelect(items.ToArray());
+                        ManualSelect(items.ToArray());
                     }
                 }
                 else
@@ -213,13 +213,13 @@ namespace VisionEditor
                     // A click on empty space cancels only when it lands inside the editor area.
                     if (VisionApp.MouseInEditorArea)
                     {
-                        ManaulCancelSelect();
+                        ManualCancelSelect();
                     }
                 }
             }
         }
 
-        internal void ManaulSelect(MonoVisionItem[] mvis)
+        internal void ManualSelect(MonoVisionItem[] mvis)
         {
             // While the colour picker is open the selection is frozen.
             if (EditorPanel<Evravel.ColorPicker>.instance.isOn)
@@ -234,17 +234,17 @@ namespace VisionEditor
             {
                 // The current selection is cancelled first so its cancel callbacks fire before the
                 // new set is applied.
-                ManaulCancelSelect();
+                ManualCancelSelect();
                 Data.SetSelect(mvis);
             }
         }
-        internal void ManaulSelect(MonoVisionItem mvi)
+        internal void ManualSelect(MonoVisionItem mvi)
         {
             if (EditorPanel<Evravel.ColorPicker>.instance.isOn)
             {
                 return;
             }
-            ManaulCancelSelect();
+            ManualCancelSelect();
             if (VisionApp.isRuntimeEditor)
             {
                 return;
@@ -267,7 +267,7 @@ namespace VisionEditor
             OnSelect(item);
         }
 
-        internal void ManaulCancelSelect()
+        internal void ManualCancelSelect()
         {
             if (EditorPanel<Evravel.ColorPicker>.instance.isOn)
             {
@@ -277,7 +277,7 @@ namespace VisionEditor
             // interrupted.
             if (Data.CurrentSelect && Data.CurrentSelect is MonoVisionText)
             {
-                List<Vision.Module.MonoVisionItem> d = VisionEditor.Vision2DEditorRaycaster.ManualDetetive();
+                List<Vision.Module.MonoVisionItem> d = VisionEditor.Vision2DEditorRaycaster.ManualDetect();
                 if (d.Count > 0 && (d[0].Equals(Data.CurrentSelect)))
                 {
                     return;

@@ -23,6 +23,6 @@ namespace Vision.Editor
         /// </summary>
         public Vector3 point { get; set; }
 
-        public Vector3 OriginLocalEulerangles { get; set; }
+        public Vector3 OriginLocalEulerAngles { get; set; }
     }
 }

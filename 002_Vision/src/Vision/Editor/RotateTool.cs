@@ -14,7 +14,7 @@ namespace Vision.Editor
         public void Run()
         {
             if (!VisionEditorUtility.Editor.Data.CurrentSelect) return;
-            if (VisionApp.Selecter.IsMutipleSelected)
+            if (VisionApp.Selecter.IsMultipleSelected)
             {
                 ActionForMultipleSelection();
                 return;
@@ -39,7 +39,7 @@ namespace Vision.Editor
 
                 // Angles are captured after reparenting so each drag frame can restore them and
                 // apply the full angle from the press point.
-                OriginLocalEulerangles = VisionEditorUtility.Editor.Data.MultipleSelectFakeRectangle.localEulerAngles;
+                OriginLocalEulerAngles = VisionEditorUtility.Editor.Data.MultipleSelectFakeRectangle.localEulerAngles;
                 downPoint = VisionEditorUtility.Caster.HitPoint;
                 isRecording = true;
             }
@@ -54,7 +54,7 @@ namespace Vision.Editor
 
                 // Resetting before Rotate keeps the rotation absolute; applying it to the previous
                 // frame's result would accumulate.
-                VisionEditorUtility.Editor.Data.MultipleSelectFakeRectangle.localEulerAngles = OriginLocalEulerangles;
+                VisionEditorUtility.Editor.Data.MultipleSelectFakeRectangle.localEulerAngles = OriginLocalEulerAngles;
                 // Rotates about local forward from the restored press-time angles, so the result
                 // depends only on the press point and the current hit point, never on earlier
                 // frames.
@@ -84,7 +84,7 @@ namespace Vision.Editor
         {
             if (UserInputUtility.GetDown(0))
             {
-                OriginLocalEulerangles = VisionEditorUtility.Editor.Data.CurrentSelect.transform.localEulerAngles;
+                OriginLocalEulerAngles = VisionEditorUtility.Editor.Data.CurrentSelect.transform.localEulerAngles;
                 downPoint = VisionEditorUtility.Caster.HitPoint;
                 VisionApp.History.BeginRecord();
                 VisionApp.History.BeginRecordTransform(VisionEditorUtility.Editor.Data.CurrentSelect.transform);
@@ -100,7 +100,7 @@ namespace Vision.Editor
                 Vector3 CrossVector = Vector3.Cross(OriginalVector, NewVector).normalized;
                 bool toForward = Compare(CrossVector, VisionEditorUtility.Editor.Data.CurrentSelect.transform.forward);
 
-                VisionEditorUtility.Editor.Data.CurrentSelect.transform.localEulerAngles = OriginLocalEulerangles;
+                VisionEditorUtility.Editor.Data.CurrentSelect.transform.localEulerAngles = OriginLocalEulerAngles;
                 VisionEditorUtility.Editor.Data.CurrentSelect.transform.Rotate((toForward ? 1 : -1) * Vector3.forward *
                                  Vector3.Angle(OriginalVector, NewVector));
                 

@@ -35,7 +35,7 @@ namespace Vision.Editor
                 }
             }
         }
-        public Vision.Module.MonoVisionItem CurrentHoverd
+        public Vision.Module.MonoVisionItem CurrentHovered
         {
             get; set;
         }
