@@ -137,7 +137,6 @@ internal static class EvravelAccountUtility
         {
             try
             {
-                var doc = new XmlDocument();
                 var res = JsonMapper.ToObject<QueryEmailResult>(getString.Result);
                 onfinished(res.status == 1);
             }

@@ -39,7 +39,7 @@ public class ImagePropertiesPanel : EditorPanel<ImagePropertiesPanel>
     /// False when nothing is selected or the selection is not an image, so every setter does
     /// nothing in that case.
     /// </summary>
-    bool SetAble => (bool)mvi;
+    bool SetAble => mvi;
     RawImage IMG => mvi?.RawImage;
     RectTransform IRECT => mvi?.Rect;
 

@@ -65,6 +65,6 @@ public class UserButtonStyle : MonoBehaviour
     }
     void OnInteractChange()
     {
-        ApplyNewButtonState(interact ? ButtonStates.Normal : ButtonStates.Disabled); ;
+        ApplyNewButtonState(interact ? ButtonStates.Normal : ButtonStates.Disabled);
     }
 }
